@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Common root. Each subclass constructor sets ObjType to tell kinds apart.
+/// </summary>
+public class BaseObject
+{
+    public ObjectEnum ObjType;
+}

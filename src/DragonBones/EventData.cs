@@ -1,0 +1,5 @@
+namespace DragonBones
+{
+    /** @private */
+    public delegate void ListenerDelegate<T>(string type, T eventObject);
+}

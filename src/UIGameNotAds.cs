@@ -1,0 +1,39 @@
+using UnityEngine;
+using DG.Tweening;
+using UnityEngine.UI;
+using UnityEngine.Events;
+
+public class UIGameNotAds : BaseUIPage 
+{
+    private Button closeBtn;
+    private Button restoreBtn;
+    private Button buyBtn;
+
+    public UIGameNotAds() : base(UIPageType.Normal, UIPageMode.NeedBack, UIPageCollider.None) { }
+
+    protected override string PrefabPathName()
+    {
+        return "Prefabs/UI/UIGameNotAds";
+    }
+
+    protected override void Awake()
+    {
+        closeBtn = transform.Find("Request/Static_Image_Bg/Button_Refuse").GetComponent<Button>();
+        closeBtn.onClick.AddListener(() =>
+        {
+            closeBtn.PlayAudio();
+            UIManager.Instance.ClosePage<UIGameNotAds>();
+        });
+
+        buyBtn = transform.Find("Request/Static_Image_Bg/Button_Buy").GetComponent<Button>();
+        buyBtn.onClick.AddListener(() =>
+        {
+            buyBtn.PlayAudio();
+            // In debug builds the purchase request is never sent.
+            if (GameLogic.isDebug)
+                return;
+            // The price text is parsed into a double with the current culture.
+            PlatformUtil.Instance().OnBuyGoogs("mp_removeads", double.Parse("3.99"), 0);
+        });
+    }
+}
