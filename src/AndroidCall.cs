@@ -172,10 +172,10 @@ public class AndroidCall : MonoBehaviour {
         Debug.Log("callBack object name : " + m_target.name);
         Debug.Log("buy count : " + m_count);
 
-        // Only Order sends a request. Any other value only logs.
+        // Only order_n sends a request. Any other value only logs.
         switch (m_mmF)
         {
-            case mmFunc_a.Order:
+            case mmFunc_a.order_n:
 
                 // Needs a non-null s_jo, so this fails off Android or when the activity lookup
                 // failed.

@@ -27,7 +27,8 @@ public struct UIAnimatorInfo
     {
         None,
         Self,
-        Other
+        Other,
+        parent
     }
 
     /// <summary>
