@@ -73,6 +73,7 @@ public class GameSdkManager : Singleton<GameSdkManager>
                 GamePlayerPrefsManager.Instance.SaveData(GamePlayerPrefsManager.PlayerToken,(GameData.GameToken + GameManager.Instance.rewardDiamond));
                 UIManager.Instance.ShowPage<UIGameReward>(GameManager.Instance.rewardDiamond);
                 GameManager.Instance.rewardDiamond = 0;
+                UIManager.Instance.ClosePage<UIGameMoreGems>();
                 GameStateManager.Instance.EnterNextState(GameStateEnum.Over);
             }
         }

@@ -14,9 +14,11 @@ public class GameStateOver:BaseGameState
         // as finished.
         Singletion<GameManager>.Instance.isFinish = true;
         Singletion<GameManager>.Instance.isRun = false;
-        // A pending diamond reward ends processing here: no record, upload, result page or ad.
+        // A pending diamond reward first offers UIGameMoreGems; both its ends zero the reward and
+        // enter Over again, which then goes on to the records and the result page.
         if(Singletion<GameManager>.Instance.rewardDiamond > 0)
         {
+            UIManager.Instance.ShowPage<UIGameMoreGems>();
             return;
         }
         bool isNewRecord = false;

@@ -29,9 +29,9 @@ public class UIGameDailyReward : BaseUIPage
         // AddListener
         getBtn.onClick.AddListener(() =>
         {
-            // data is the sign-in count, and % 7 turns it into a dayDic key. For example, 9 gives
-            // day 2. The key must exist in dayDic or the lookup throws.
-            int curD = (int)this.data % 7;
+            // data is the sign-in count, turned into a day of the week's cycle: 1..7 give days 1..7,
+            // 8 gives day 1 again and 9 day 2. The key must exist in dayDic or the lookup throws.
+            int curD = ((int)this.data - 1) % 7 + 1;
             dayDic[curD].Find("Static_Image").SetActive(true);
             // 记录
             Singleton<GamePlayerPrefsManager>.Instance.SaveSignInData(System.DateTime.Now.ToString(), (int)this.data);
@@ -67,7 +67,7 @@ public class UIGameDailyReward : BaseUIPage
         }
 
         // 设置
-        int curD = (int)this.data % 7;
+        int curD = ((int)this.data - 1) % 7 + 1;
         // Days 1 through curD-1 are shown as claimed. The current day is marked only when the
         // button is clicked.
         for (int index = 1; index < curD; index++)

@@ -43,6 +43,7 @@ public class UIGameMoreGems : BaseUIPage
             // The reward is zeroed before the Over state is entered, so declining gives no
             // diamonds.
             Singletion<GameManager>.Instance.rewardDiamond = 0;
+            UIManager.Instance.ClosePage<UIGameMoreGems>();
             GameStateManager.Instance.EnterNextState(GameStateEnum.Over);
         });
     }

@@ -92,6 +92,7 @@ public class UIGameStart : BaseUIPage
         notAdsBtn = transform.Find("Anchors_Right/Button_ExemptAdvertising").GetComponent<Button>();
         notAdsBtn.onClick.AddListener(() =>
         {
+            UIManager.Instance.ShowPage<UIGameNotAds>();
         });
         shopBtn = transform.Find("Anchors_UpLeft/Button_Shop").GetComponent<Button>();
         shopBtn.onClick.AddListener(() => {
