@@ -51,7 +51,8 @@ public class Player
                 case "wait": Frames(Math.Max(1, (int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) * 60))); return true;
                 case "screen": Screen(output); break;
                 case "tap":
-                    Vector2 at = Target(words[1]);
+                    // The rest of the line, so a path may hold spaces.
+                    Vector2 at = Target(words.Length < 2 ? words[1] : line.Trim().Substring(4).Trim());
                     Engine.Press(at); Engine.Step();
                     Engine.Release(at);
                     break;

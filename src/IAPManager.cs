@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 /// <summary>
@@ -12,7 +13,8 @@ public class IAPManager : Singleton<IAPManager>
         foreach (GameShopData data in shopDataDic.Values)
         {
             if (data.GoodsId == _goodsId)
-                PlatformUtil.Instance().OnBuyGoogs(_goodsId, data.ProductPrice, data.ProductType);
+                // Prices are whole cents; rounding drops what the float adds past them.
+                PlatformUtil.Instance().OnBuyGoogs(_goodsId, Math.Round((double)data.ProductPrice, 2), data.ProductType);
         }
     }
 

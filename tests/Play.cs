@@ -61,9 +61,23 @@ public class Play
     /// <summary>Everything the game and the engine printed: [audio], [android], logs.</summary>
     public string Printed { get { return console.ToString(); } }
 
-    public static Transform Find(string path) { return GameObject.Find("UIRoot").transform.Find(path); }
+    public static Transform Find(string path) { return GameObject.Find("UIRoot").transform.Find(path.TrimEnd('/')); }
     public static bool Shown(string path) { Transform t = Find(path); return t != null && t.gameObject.activeInHierarchy; }
     public static string Text(string path) { return Find(path).GetComponent<Text>().text; }
+    /// <summary>The texts shown under a path, in drawing order.</summary>
+    public static string[] Texts(string path)
+    {
+        return Below(Find(path)).Select(t => t.GetComponent<Text>()).Where(t => t != null).Select(t => t.text).ToArray();
+    }
+
+    static IEnumerable<Transform> Below(Transform t)
+    {
+        if (!t.gameObject.activeSelf) yield break;
+        yield return t;
+        for (int i = 0; i < t.childCount; i++)
+            foreach (Transform d in Below(t.GetChild(i))) yield return d;
+    }
+
     public static string Sprite(string path) { Sprite s = Find(path).GetComponent<Image>().sprite; return s == null ? null : s.name; }
     public int Saved(string key) { return Singleton<GamePlayerPrefsManager>.Instance.GetIntData(key); }
 
@@ -83,6 +97,14 @@ public class Play
                 board[(int)Math.Round((p.x + 400) / 200)][(int)Math.Round((p.y + 300) / 200)] = int.Parse(tile.GetComponent<Image>().sprite.name.Substring(4));
         }
         return board;
+    }
+
+    /// <summary>The hand as its cards show it, front card first.</summary>
+    public static string[] Cards()
+    {
+        Transform frame = Find(Run + "Anchors_Center/CardFrame");
+        return Enumerable.Range(0, frame.childCount).Select(frame.GetChild).Where(c => c.gameObject.activeSelf)
+            .OrderByDescending(c => c.position.x).Select(c => c.GetComponent<Image>().sprite.name).ToArray();
     }
 
     /// <summary>A separate Player process on a save folder, as a relaunch; returns what it printed.</summary>
