@@ -55,6 +55,6 @@ public class BoxCollisionComponent : BaseCollisionComponent
         {
             return;
         }
-        goCtrl.OnCollisionStay(collision);
+        goCtrl.OnCollisionExit(collision);
     }
 }

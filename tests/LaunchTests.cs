@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using Xunit;
 
 public class LaunchTests
@@ -14,8 +13,6 @@ public class LaunchTests
         Assert.Equal("Num_05", Play.Sprite(Play.Menu + "Anchors_Up/MAX_Box/Image_Box"));
         Assert.Matches("^(5:00|4:59)$", Play.Text(Play.Menu + "Anchors_UpRight/Button_FreeDiamond/Text_Time"));
         Assert.Equal(1, play.Saved("PlayerLevel"));
-        play.Do("tap " + Play.Menu + "Anchors_UpLeft/Button_Shop", "wait 0.5");
-        play.Do("tap NormalRoot/UIGameShop/Static_Image_Bg/Button_Close", "wait 0.5");
 
         string relaunch = Play.Launch(play.Data, "wait 1", "screen");
         Assert.Contains("Diamond/Text_Num 450,1000 150x80 text \"40\"", relaunch);

@@ -31,8 +31,9 @@ namespace DG.Tweening
         {
             if (!started) { started = true; Begin(); }
             elapsed += dt;
-            Apply(Math.Min(elapsed, duration));
-            if (elapsed < duration - 1e-5f) return 0;
+            bool ended = elapsed >= duration - 1e-5f;
+            Apply(ended ? duration : elapsed);
+            if (!ended) return 0;
             float left = Math.Max(0, elapsed - duration);
             completedLoops++;
             if (loops < 0 || completedLoops < loops) { elapsed = 0; Restart(); return 0; }
