@@ -188,4 +188,204 @@ public class PartTests
         Frames(0.8f);
         Assert.Equal(new Vector3(169, 145), ((RectTransform)product.transform).anchoredPosition3D);
     }
+
+    [Fact]
+    public void UiComponentsAnswerThePointer()
+    {
+        if (Fresh.Outside(this)) return;
+        StringWriter printed = Console();
+        Ui("Link", new Vector2(-300, 0), typeof(UIOpenURL)).GetComponent<UIOpenURL>().Url = "https://example.org";
+        Engine.Press(new Vector2(-300, 0));
+        Engine.Release(new Vector2(-300, 0));
+        Assert.Contains("[url] https://example.org", printed.ToString());
+
+        Ui("Passer", new Vector2(-300, 20), typeof(UIEventPasser));
+        Engine.Press(new Vector2(-300, 20));
+        Engine.Release(new Vector2(-300, 20));
+        Assert.Equal(2, printed.ToString().Split("[url]").Length - 1);
+
+        GameObject hide = Ui("Hide", new Vector2(300, 0), typeof(UIDownHide));
+        Engine.Press(new Vector2(300, 0));
+        Assert.False(hide.activeSelf);
+        Engine.Release(new Vector2(300, 0));
+
+        GameObject touch = Ui("Touch", new Vector2(0, 300), typeof(UISamsungTouch));
+        int touches = 0;
+        touch.GetComponent<UISamsungTouch>().SetTouchCallback(() => touches++);
+        Engine.Press(new Vector2(0, 300));
+        Engine.Release(new Vector2(0, 300));
+        Engine.Press(new Vector2(0, 300));
+        Engine.Release(new Vector2(0, 301));
+        Assert.Equal(1, touches);
+
+        GameObject switcher = Ui("Switch", new Vector2(0, -300));
+        Image shown = new GameObject("Icon").AddComponent<Image>();
+        shown.transform.SetParent(switcher.transform);
+        UISpritesWitch sprites = switcher.AddComponent<UISpritesWitch>();
+        sprites.Sprites = Resources.LoadAll<Sprite>("Sprites/Box/Tile_Number").Take(3).ToList();
+        int state = -1;
+        sprites.pointerCallback = s => state = s;
+        Engine.Step();
+        Assert.Equal("Num_+1", shown.sprite.name);
+        for (int i = 0; i < 4; i++) { Engine.Press(new Vector2(0, -300)); Engine.Release(new Vector2(0, -300)); }
+        Assert.Equal((1, "Num_+2"), (state, shown.sprite.name));
+
+        GameObject dragged = Ui("Drag", new Vector2(300, -300), typeof(DrawCompoment), typeof(DragComponent));
+        List<float> turns = new List<float>();
+        List<string> steps = new List<string>();
+        dragged.GetComponent<DrawCompoment>().OnAngleChangle = turns.Add;
+        dragged.GetComponent<DragComponent>().SetEventDataAction(e => steps.Add("drag"), e => steps.Add("down"), e => steps.Add("up"));
+        Engine.Press(new Vector2(300, -300));
+        Engine.Move(new Vector2(312, -300));
+        Engine.Move(new Vector2(320, -290));
+        Engine.Release(new Vector2(320, -290));
+        Assert.Equal(new[] { 0f, 8f, 0f }, turns);
+        Assert.Equal(new[] { "down", "drag", "drag", "up" }, steps);
+    }
+
+    [Fact]
+    public void UiComponentsTurnListAndConvertColours()
+    {
+        if (Fresh.Outside(this)) return;
+        GameObject spinner = new GameObject("Spinner");
+        spinner.AddComponent<UISelfRotate>().angle = new Vector3(0, 0, 90);
+        CircleRotate circle = new GameObject("Circle").AddComponent<CircleRotate>();
+        typeof(CircleRotate).GetField("_speed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(circle, 30f);
+        Frames(1);
+        Assert.Equal(90, spinner.transform.localEulerAngles.z, 3);
+        Assert.Equal(30, circle.transform.localEulerAngles.z, 3);
+
+        GameObject template = new GameObject("Item");
+        Transform content = new GameObject("Content").transform;
+        UICommonList list = new GameObject("List").AddComponent<UICommonList>();
+        list.item = template;
+        list.parent = content;
+        Engine.Step();
+        Assert.False(template.activeSelf);
+        Transform made = list.CreateItem<UIDownHide>(3);
+        Assert.Equal(("Item(Clone)3", content), (made.name, made.parent));
+        Assert.True(made.gameObject.activeSelf);
+        Assert.NotNull(made.GetComponent<UIDownHide>());
+
+        Assert.Equal("FF000080", ColorTool.ColorToHex(new Color(1, 0, 0, 0.5f)));
+        Color back = ColorTool.HexToColor("FF000080");
+        Assert.Equal((1f, 0f, 0.502f), (back.r, back.b, (float)Math.Round(back.a, 3)));
+        Assert.Equal(0.502f, ColorTool.ValueToColor(255, 128, 0).g, 3);
+        Assert.Equal(1, ColorTool.ValueToColor().a);
+    }
+
+    class Contacts : ICollisionCtrl, ITriggerCtrl
+    {
+        public readonly List<string> seen = new List<string>();
+        public void OnCollisionEnter(Collision c) { seen.Add("enter " + c.gameObject.name); }
+        public void OnCollisionStay(Collision c) { seen.Add("stay " + c.gameObject.name); }
+        public void OnCollisionExit(Collision c) { seen.Add("exit " + c.gameObject.name); }
+        public T AddTriggerComponent<T>(ITriggerCtrl ctrl, string tag, string box) where T : BoxTriggerComponent { return null; }
+        public T AddTriggerComponent<T>(ITriggerCtrl ctrl, string tag, string box, Vector3 lwh) where T : BoxTriggerComponent { return null; }
+        public void RemoveComponent<T>() where T : BoxTriggerComponent { }
+        public void OnTriggerEnter(Collider other, BoxTriggerComponent comp) { seen.Add("in " + comp.name); }
+        public void OnTriggerStay(Collider other, BoxTriggerComponent comp) { seen.Add("still " + comp.name); }
+        public void OnTriggerExit(Collider other, BoxTriggerComponent comp) { seen.Add("out " + comp.name); }
+    }
+
+    [Fact]
+    public void PhysicsComponentsForwardContactsWithTheirKindToTheController()
+    {
+        if (Fresh.Outside(this)) return;
+        Contacts ctrl = new Contacts();
+        BoxCollisionComponent box = new GameObject("Box").AddComponent<BoxCollisionComponent>();
+        GameObject wall = new GameObject("Wall"), air = new GameObject("Air");
+        wall.AddComponent<BoxCollisionComponent>();
+        box.SendMessage("OnCollisionEnter", new Collision(wall));
+        box.SetCtrl(ctrl);
+        foreach (string message in new[] { "OnCollisionEnter", "OnCollisionStay", "OnCollisionExit" })
+        {
+            box.SendMessage(message, new Collision(wall));
+            box.SendMessage(message, new Collision(air));
+        }
+        Assert.Equal(new[] { "enter Wall", "stay Wall", "exit Wall" }, ctrl.seen);
+
+        ctrl.seen.Clear();
+        BoxTriggerComponent trigger = new GameObject("Trigger").AddComponent<BoxTriggerComponent>();
+        trigger.SetCtrl(ctrl);
+        trigger.SetLwh(new Vector3(1, 2, 3));
+        Collider gate = new GameObject("Gate").AddComponent<Collider>(), open = new GameObject("Open").AddComponent<Collider>();
+        gate.gameObject.AddComponent<BoxTriggerComponent>();
+        foreach (string message in new[] { "OnTriggerEnter", "OnTriggerStay", "OnTriggerExit" })
+        {
+            trigger.SendMessage(message, gate);
+            trigger.SendMessage(message, open);
+        }
+        Assert.Equal(new[] { "in Gate", "still Gate", "out Gate" }, ctrl.seen);
+        Assert.Equal(new Vector3(1, 2, 3), trigger.GetLwh);
+    }
+
+    [Fact]
+    public void BulletFliesUntilItLeavesTheFieldAndDisplayShowsItsTextureAndMesh()
+    {
+        if (Fresh.Outside(this)) return;
+        DragonBones.UnityArmatureComponent armature = DragonBones.UnityFactory.factory.BuildArmatureComponent("bullet");
+        armature.animation.timeScale = 2;
+        Bullet bullet = armature.gameObject.AddComponent<Bullet>();
+        bullet.Init("fire", (float)Math.PI / 2, 1);
+        Assert.Equal("idle", armature.armature.animation.lastAnimationName);
+        Assert.Equal(-90, bullet.transform.localEulerAngles.z, 3);
+        DragonBones.UnityArmatureComponent effect = DragonBones.UnityFactory.factory.BuildArmatureComponent("fire");
+        Engine.Step();
+        Assert.Equal(-2, bullet.transform.localPosition.y, 3);
+        Engine.Step();
+        Engine.Step();
+        Engine.Step();
+        Assert.Null(armature.armature);
+        Assert.Equal(-8, bullet.transform.localPosition.y, 3);
+        Engine.Step();
+        Assert.Equal(-8, bullet.transform.localPosition.y, 3);
+
+        GameObject shown = new GameObject("Display");
+        DragonBones.UnityUGUIDisplay display = shown.AddComponent<DragonBones.UnityUGUIDisplay>();
+        Assert.IsType<RectTransform>(shown.transform);
+        Texture2D own = new Texture2D(4, 4), fromMaterial = new Texture2D(8, 8);
+        display.material.mainTexture = fromMaterial;
+        Assert.Same(fromMaterial, display.mainTexture);
+        display.texture = own;
+        Assert.Same(own, display.mainTexture);
+        Mesh mesh = new Mesh();
+        display.sharedMesh = mesh;
+        Engine.Step();
+        Assert.Same(mesh, display.canvasRenderer.GetMesh());
+        display.canvasRenderer.SetMesh(null);
+        display.canvasRenderer.cull = true;
+        display.Rebuild(UnityEngine.UI.CanvasUpdate.PreRender);
+        Assert.Null(display.canvasRenderer.GetMesh());
+        display.canvasRenderer.cull = false;
+        display.Rebuild(UnityEngine.UI.CanvasUpdate.PreRender);
+        Assert.Same(mesh, display.canvasRenderer.GetMesh());
+    }
+
+    class Task : BaseTask
+    {
+        public Task(int done, int of) : base(done) { count = of; }
+    }
+
+    [Fact]
+    public void TaskShareAndOneKeptSetOfObjects()
+    {
+        if (Fresh.Outside(this)) return;
+        Task task = new Task(3, 4);
+        Assert.Equal(0.75f, task.GetCompleteProportion);
+        Assert.False(task.isComplete);
+        task.TaskComplete();
+        Assert.True(task.isComplete);
+
+        GameObject music = new GameObject("Music"), copy = new GameObject("Music copy");
+        GameObject first = new GameObject("Keeper"), second = new GameObject("Keeper");
+        first.SetActive(false);
+        second.SetActive(false);
+        first.AddComponent<dasdadad>().DontDestroyObjects = new[] { music };
+        second.AddComponent<dasdadad>().DontDestroyObjects = new[] { copy };
+        first.SetActive(true);
+        second.SetActive(true);
+        Assert.False(music == null);
+        Assert.True(copy == null);
+    }
 }
