@@ -6,18 +6,6 @@ using Xunit;
 /// <summary>The game's jobs, played as the Player plays them: touches on the screen.</summary>
 public class GameTests
 {
-    // No two neighbours alike, so nothing merges until a card makes it.
-    static int[][] Calm() { return new[] { new[] { 1, 2, 3, 4, 5 }, new[] { 3, 4, 5, 1, 2 }, new[] { 5, 1, 2, 3, 4 }, new[] { 2, 3, 4, 5, 1 }, new[] { 4, 5, 1, 2, 3 } }; }
-
-    static Play Playing(int[][] board, int[] cards = null, Action<System.Collections.Generic.Dictionary<string, object>> change = null)
-    {
-        var save = Play.Save(board, cards);
-        change?.Invoke(save);
-        Play play = new Play(save);
-        play.Do("tap " + Play.Menu + "Anchors_Down/Button_Start", "wait 1");
-        return play;
-    }
-
     [Fact]
     public void TutorialTakesTwoCardsOnTheCellsTheFingerShows()
     {
@@ -48,24 +36,13 @@ public class GameTests
 
 public class PlayTests
 {
-    static int[][] Calm() { return new[] { new[] { 1, 2, 3, 4, 5 }, new[] { 3, 4, 5, 1, 2 }, new[] { 5, 1, 2, 3, 4 }, new[] { 2, 3, 4, 5, 1 }, new[] { 4, 5, 1, 2, 3 } }; }
-
-    static Play Playing(int[][] board, int[] cards = null, Action<System.Collections.Generic.Dictionary<string, object>> change = null)
-    {
-        var save = Play.Save(board, cards);
-        change?.Invoke(save);
-        Play play = new Play(save);
-        play.Do("tap " + Play.Menu + "Anchors_Down/Button_Start", "wait 1");
-        return play;
-    }
-
     [Fact]
     public void CardChangesTheTileItIsDroppedOn()
     {
         if (Fresh.Outside(this)) return;
-        int[][] board = Calm();
+        int[][] board = Play.Calm();
         board[4][4] = 50;
-        Play play = Playing(board, new[] { 1, -1, 2, 1, 1 });
+        Play play = Play.Playing(board, new[] { 1, -1, 2, 1, 1 });
         play.Do("drag " + Play.FrontCard + " " + Play.Cell(0, 0), "wait 1");
         Assert.Equal(2, Play.Board()[0][0]);
         Assert.Equal(new[] { "Num_-1", "Num_+2", "Num_+1", "Num_+1" }, Play.Cards());
@@ -81,10 +58,10 @@ public class PlayTests
     public void ThreeAlikeMergeIntoTheDroppedOnTileAndChain()
     {
         if (Fresh.Outside(this)) return;
-        int[][] board = Calm();
+        int[][] board = Play.Calm();
         board[1][0] = 2;
         board[1][1] = 3;
-        Play play = Playing(board);
+        Play play = Play.Playing(board);
         play.Do("drag " + Play.FrontCard + " " + Play.Cell(0, 0));
         Assert.Equal(new[] { "+20", "+20", "+20" }, Play.Texts(Play.Run + "Anchors_Center/MergeEffectFrame"));
         play.Do("wait 3");
@@ -100,7 +77,7 @@ public class PlayTests
     public void TileAtZeroIsRemovedAndItsColumnRefills()
     {
         if (Fresh.Outside(this)) return;
-        Play play = Playing(Calm(), new[] { -1, 1, 1, 1, 1 });
+        Play play = Play.Playing(Play.Calm(), new[] { -1, 1, 1, 1, 1 });
         play.Do("drag " + Play.FrontCard + " " + Play.Cell(0, 0), "wait 2");
         Assert.Equal(new[] { 2, 3, 4, 5 }, Play.Board()[0].Take(4));
         Assert.DoesNotContain(0, Play.Board().SelectMany(c => c));
@@ -117,9 +94,9 @@ public class PlayTests
     public void DiamondAppearsAfterItsDropsAndUsingItFliesAGemToTheCounter()
     {
         if (Fresh.Outside(this)) return;
-        int[][] board = Calm();
+        int[][] board = Play.Calm();
         board[1][0] = 2;
-        Play play = Playing(board);
+        Play play = Play.Playing(board);
         int need = Singletion<GameManager>.Instance.diamondNeedStep;
         Assert.InRange(need, 25, 35);
         Singletion<GameManager>.Instance.mergeStep = need - 2;
@@ -141,9 +118,9 @@ public class PlayTests
     public void ExperiencePastTheLevelsNeedRaisesTheLevel()
     {
         if (Fresh.Outside(this)) return;
-        int[][] board = Calm();
+        int[][] board = Play.Calm();
         board[1][0] = 2;
-        Play play = Playing(board, null, save => save["PlayerExp"] = 450);
+        Play play = Play.Playing(board, null, save => save["PlayerExp"] = 450);
         play.Do("drag " + Play.FrontCard + " " + Play.Cell(0, 0), "wait 1");
         Assert.Equal("2", Play.Text("PopupRoot/UIGameLevelUp/Level/Text_Level"));
         Assert.Equal("2", Play.Text(Play.Run + "Anchors_Up/Level/Text_LevelNow"));
@@ -156,7 +133,7 @@ public class PlayTests
     public void HammerRemovesTheTappedTileForTenGems()
     {
         if (Fresh.Outside(this)) return;
-        Play play = Playing(Calm(), null, save => save["PlayerToken"] = 15);
+        Play play = Play.Playing(Play.Calm(), null, save => save["PlayerToken"] = 15);
         string hammer = "tap " + Play.Run + "Anchors_Right/Button_Hammer";
         play.Do(hammer);
         Assert.True(Play.Shown("FixedRoot/UIGameMask"));
@@ -176,7 +153,7 @@ public class PlayTests
     public void RainbowRemovesEveryTileOfTheTappedNumberForTwentyGems()
     {
         if (Fresh.Outside(this)) return;
-        Play play = Playing(Calm());
+        Play play = Play.Playing(Play.Calm());
         play.Do("tap " + Play.Run + "Anchors_Right/Button_Rainbow", "tap " + Play.Cell(0, 0), "wait 1.1");
         Assert.Equal(20, play.Saved("PlayerToken"));
         int[] shown = Play.Board().SelectMany(c => c).ToArray();
@@ -188,18 +165,18 @@ public class PlayTests
     public void PausePageContinuesRestartsAndGoesHome()
     {
         if (Fresh.Outside(this)) return;
-        Play play = Playing(Calm(), null, save => save["GameScore"] = 120);
+        Play play = Play.Playing(Play.Calm(), null, save => save["GameScore"] = 120);
         string pause = "tap " + Play.Run + "Anchors_Up/Button_Pause";
         play.Do(pause);
         Assert.True(Play.Shown("NormalRoot/UIGamePause"));
         play.Do("tap NormalRoot/UIGamePause/Button_Continue");
         Assert.False(Play.Shown("NormalRoot/UIGamePause"));
-        Assert.Equal(Calm(), Play.Board());
+        Assert.Equal(Play.Calm(), Play.Board());
 
         play.Do(pause, "tap NormalRoot/UIGamePause/Button_Reset", "wait 1");
         Assert.Equal(120, play.Saved("PlayerScore"));
         Assert.Equal("0", Play.Text(Play.Run + "Anchors_Up/Text_Score"));
-        Assert.NotEqual(Calm(), Play.Board());
+        Assert.NotEqual(Play.Calm(), Play.Board());
 
         play.Do(pause, "tap NormalRoot/UIGamePause/Button_Home", "wait 0.5");
         Assert.False(Play.Shown("NormalRoot/UIGamePause"));
@@ -211,7 +188,7 @@ public class PlayTests
     public void NoCardLeftOffersARevive()
     {
         if (Fresh.Outside(this)) return;
-        Play play = Playing(Calm(), new[] { 1 });
+        Play play = Play.Playing(Play.Calm(), new[] { 1 });
         play.Do("drag " + Play.FrontCard + " " + Play.Cell(0, 0), "wait 1");
         Assert.Equal(0, play.Saved("HaveGame"));
         string page = "NormalRoot/UIGameResurrection/Static_Image_Bg/";
@@ -235,7 +212,7 @@ public class PlayTests
     public void DecliningLeadsThroughMoreGemsAndNewRecordToTheResult()
     {
         if (Fresh.Outside(this)) return;
-        Play play = Playing(Calm(), new[] { 1 }, save => { save["RewardDiamond"] = 2; save["GameScore"] = 300; save["PlayerRevive"] = 0; });
+        Play play = Play.Playing(Play.Calm(), new[] { 1 }, save => { save["RewardDiamond"] = 2; save["GameScore"] = 300; save["PlayerRevive"] = 0; });
         play.Do("drag " + Play.FrontCard + " " + Play.Cell(0, 0), "wait 1");
         Assert.True(Play.Shown("PopupRoot/UIGameMoreGems"));
         play.Do("tap PopupRoot/UIGameMoreGems/Static_Image_Bg/Button_Close", "wait 0.5");
@@ -253,14 +230,14 @@ public class PlayTests
         play.Do("tap " + result + "Button_Continue", "wait 1");
         Assert.False(Play.Shown("NormalRoot/UIGameResult"));
         Assert.Equal(5, Play.Cards().Length);
-        Assert.NotEqual(Calm(), Play.Board());
+        Assert.NotEqual(Play.Calm(), Play.Board());
     }
 
     [Fact]
     public void LeavingAndRelaunchingRestoreTheGame()
     {
         if (Fresh.Outside(this)) return;
-        Play play = Playing(Calm(), new[] { 1, -1, 2, 1, 1 }, save =>
+        Play play = Play.Playing(Play.Calm(), new[] { 1, -1, 2, 1, 1 }, save =>
         {
             save["GameScore"] = 70;
             save["DiamondList"] = new[] { new System.Collections.Generic.Dictionary<string, int> { ["DiamondColumnIndex"] = 2, ["DiamondLineIndex"] = 2 } };
@@ -269,7 +246,7 @@ public class PlayTests
         play.Do("drag " + Play.FrontCard + " " + Play.Cell(0, 0), "wait 1");
         play.Do("tap " + Play.Run + "Anchors_Up/Button_Pause", "tap NormalRoot/UIGamePause/Button_Home", "wait 0.5");
         play.Do("tap " + Play.Menu + "Anchors_Down/Button_Start", "wait 1");
-        int[][] board = Calm();
+        int[][] board = Play.Calm();
         board[0][0] = 2;
         Assert.Equal(board, Play.Board());
         Assert.Equal(new[] { "Num_-1", "Num_+2", "Num_+1", "Num_+1" }, Play.Cards());
@@ -447,6 +424,8 @@ public class ServiceTests
 
         Android("BuyGoods mp_removeads");
         Assert.Equal(1, play.Saved("NotAds"));
+        Android("FromType");
+        Assert.Equal(FromType.SDK, GameLogic.fromType);
         play.Do("tap " + Play.Menu + "Anchors_Down/Button_Start", "wait 1");
         Android("Interstitial Pause");
         Assert.True(Play.Shown("NormalRoot/UIGamePause"));

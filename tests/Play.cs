@@ -50,6 +50,22 @@ public class Play
         return save;
     }
 
+    /// <summary>A board with no two neighbours alike, so nothing merges until a card makes it.</summary>
+    public static int[][] Calm()
+    {
+        return new[] { new[] { 1, 2, 3, 4, 5 }, new[] { 3, 4, 5, 1, 2 }, new[] { 5, 1, 2, 3, 4 }, new[] { 2, 3, 4, 5, 1 }, new[] { 4, 5, 1, 2, 3 } };
+    }
+
+    /// <summary>A game under way on this board and hand, started from the menu as the player starts it.</summary>
+    public static Play Playing(int[][] board, int[] cards = null, Action<Dictionary<string, object>> change = null)
+    {
+        Dictionary<string, object> save = Save(board, cards);
+        change?.Invoke(save);
+        Play play = new Play(save);
+        play.Do("tap " + Menu + "Anchors_Down/Button_Start", "wait 1");
+        return play;
+    }
+
     /// <summary>Runs the commands; returns what they printed.</summary>
     public string Do(params string[] commands)
     {

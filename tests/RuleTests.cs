@@ -9,17 +9,6 @@ using Xunit;
 /// <summary>The rules, branches and error paths the jobs rest on.</summary>
 public class RuleTests
 {
-    static int[][] Calm() { return new[] { new[] { 1, 2, 3, 4, 5 }, new[] { 3, 4, 5, 1, 2 }, new[] { 5, 1, 2, 3, 4 }, new[] { 2, 3, 4, 5, 1 }, new[] { 4, 5, 1, 2, 3 } }; }
-
-    static Play Playing(int[][] board, int[] cards = null, Action<Dictionary<string, object>> change = null)
-    {
-        Dictionary<string, object> save = Play.Save(board, cards);
-        change?.Invoke(save);
-        Play play = new Play(save);
-        play.Do("tap " + Play.Menu + "Anchors_Down/Button_Start", "wait 1");
-        return play;
-    }
-
     static string Score { get { return Play.Text(Play.Run + "Anchors_Up/Text_Score"); } }
     static string Gems { get { return Play.Text(Play.Run + "Anchors_UpRight/Diamond/Text_Num"); } }
 
@@ -27,9 +16,9 @@ public class RuleTests
     public void GroupSpreadsEveryWayAndScoresByItsSize()
     {
         if (Fresh.Outside(this)) return;
-        int[][] board = Calm();
+        int[][] board = Play.Calm();
         board[3][2] = 3;
-        Play play = Playing(board);
+        Play play = Play.Playing(board);
         play.Do("drag " + Play.FrontCard + " " + Play.Cell(2, 2));
         Assert.Equal(Enumerable.Repeat("+60", 4), Play.Texts(Play.Run + "Anchors_Center/MergeEffectFrame"));
         play.Do("wait 0.5");
@@ -42,11 +31,11 @@ public class RuleTests
     public void NewBestTileOfTenShowsTheMaxBoxOnce()
     {
         if (Fresh.Outside(this)) return;
-        int[][] board = Calm();
+        int[][] board = Play.Calm();
         board[0][0] = 8;
         board[0][1] = 9;
         board[1][0] = 9;
-        Play play = Playing(board);
+        Play play = Play.Playing(board);
         play.Do("drag " + Play.FrontCard + " " + Play.Cell(0, 0), "wait 1");
         Assert.Equal("Num_10", Play.Sprite("PopupRoot/UIGameMaxBox/MaxBox/Image_Box"));
         Assert.Equal(10, play.Saved("GameMaxNumber"));
@@ -60,9 +49,9 @@ public class RuleTests
     public void TilesBelowZeroAndZerosOfASavedBoardAreRemoved()
     {
         if (Fresh.Outside(this)) return;
-        int[][] board = Calm();
+        int[][] board = Play.Calm();
         board[4][0] = 0;
-        Play play = Playing(board, new[] { -2, 1, 1, 1, 1 });
+        Play play = Play.Playing(board, new[] { -2, 1, 1, 1, 1 });
         Assert.Equal(new[] { 5, 1, 2, 3 }, Play.Board()[4].Take(4));
         play.Do("drag " + Play.FrontCard + " " + Play.Cell(3, 4), "wait 1.5");
         Assert.Equal(new[] { 2, 3, 4, 5 }, Play.Board()[3].Take(4));
@@ -73,7 +62,7 @@ public class RuleTests
     public void RefillsDropIntoTheGapsWithNumbersBelowTheBest()
     {
         if (Fresh.Outside(this)) return;
-        Play play = Playing(Calm(), null, save => save["GameMaxNumber"] = 30);
+        Play play = Play.Playing(Play.Calm(), null, save => save["GameMaxNumber"] = 30);
         play.Do("tap " + Play.Run + "Anchors_Right/Button_Rainbow", "tap " + Play.Cell(0, 0), "wait 3");
         int[][] after = Play.Board();
         Assert.All(after, column => Assert.DoesNotContain(0, column));
@@ -88,9 +77,9 @@ public class RuleTests
     public void DiamondInAMergeGivesAGemAndStopsTheDropCount()
     {
         if (Fresh.Outside(this)) return;
-        int[][] board = Calm();
+        int[][] board = Play.Calm();
         board[1][0] = 2;
-        Play play = Playing(board, null, save =>
+        Play play = Play.Playing(board, null, save =>
             save["DiamondList"] = new[] { new Dictionary<string, int> { ["DiamondColumnIndex"] = 1, ["DiamondLineIndex"] = 0 } });
         play.Do("drag " + Play.FrontCard + " " + Play.Cell(4, 4), "wait 1");
         Assert.Equal(0, Singletion<GameManager>.Instance.mergeStep);
@@ -107,9 +96,9 @@ public class RuleTests
     public void LastLevelKeepsGrowingExperienceWithoutALevelUp()
     {
         if (Fresh.Outside(this)) return;
-        int[][] board = Calm();
+        int[][] board = Play.Calm();
         board[1][0] = 2;
-        Play play = Playing(board, null, save => { save["PlayerLevel"] = 30; save["PlayerExp"] = 14990; });
+        Play play = Play.Playing(board, null, save => { save["PlayerLevel"] = 30; save["PlayerExp"] = 14990; });
         Assert.Null(GameStaticDataManager.GetLevelDataBaseIndex(31));
         Assert.Equal(15000, GameStaticDataManager.GetLevelDataBaseIndex(30).Exp);
         play.Do("drag " + Play.FrontCard + " " + Play.Cell(0, 0), "wait 1.5");
@@ -123,9 +112,9 @@ public class RuleTests
     public void CountersStepToTheirNewValuesAndStop()
     {
         if (Fresh.Outside(this)) return;
-        int[][] board = Calm();
+        int[][] board = Play.Calm();
         board[1][0] = 2;
-        Play play = Playing(board);
+        Play play = Play.Playing(board);
         play.Do("drag " + Play.FrontCard + " " + Play.Cell(0, 0), "wait 0.5");
         Assert.InRange(int.Parse(Score), 1, 59);
         play.Do("wait 1");
@@ -142,7 +131,7 @@ public class RuleTests
     public void LaterRevivesCostTwentyFiveAndTheAdRevivesToo()
     {
         if (Fresh.Outside(this)) return;
-        Play play = Playing(Calm(), new[] { 1 }, save => { save["PlayerRevive"] = 1; save["PlayerToken"] = 20; });
+        Play play = Play.Playing(Play.Calm(), new[] { 1 }, save => { save["PlayerRevive"] = 1; save["PlayerToken"] = 20; });
         play.Do("drag " + Play.FrontCard + " " + Play.Cell(0, 0), "wait 1");
         string page = "NormalRoot/UIGameResurrection/Static_Image_Bg/";
         Assert.False(Play.Shown(page + "Button_WatchAds"));
@@ -165,9 +154,9 @@ public class RuleTests
     public void InterstitialsKeepTheirCoolDowns()
     {
         if (Fresh.Outside(this)) return;
-        int[][] board = Calm();
+        int[][] board = Play.Calm();
         board[1][0] = 2;
-        Play play = Playing(board, null, save => { save["PlayerLevel"] = 5; save["PlayerExp"] = 2490; });
+        Play play = Play.Playing(board, null, save => { save["PlayerLevel"] = 5; save["PlayerExp"] = 2490; });
         GameManager game = Singletion<GameManager>.Instance;
         string pause = "tap " + Play.Run + "Anchors_Up/Button_Pause";
         play.Do(pause, "tap NormalRoot/UIGamePause/Button_Continue");
