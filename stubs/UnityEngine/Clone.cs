@@ -56,7 +56,7 @@ namespace UnityEngine
                 bool engine = type.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     f.SetValue(to, Value(f.GetValue(from), map));
                 }
@@ -80,7 +80,7 @@ namespace UnityEngine
                 foreach (object item in list) l.Add(Value(item, map));
                 return l;
             }
-            if (v.GetType().IsValueType || (v.GetType().Attributes & TypeAttributes.Serializable) != 0)
+            if (v.GetType().IsValueType || v.GetType().IsDefined(typeof(SerializableAttribute), false))
             {
                 object copy = v.GetType().IsValueType ? v : Activator.CreateInstance(v.GetType(), true);
                 foreach (FieldInfo f in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
