@@ -70,7 +70,7 @@ public class Player
         }
         catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
         {
-            output.WriteLine("cannot do \"" + line + "\": " + e.Message);
+            output.WriteLine("cannot do \"" + line + "\": " + (e is IndexOutOfRangeException ? "a word is missing" : e.Message));
         }
         Engine.Step();
         return true;
