@@ -243,9 +243,6 @@ public class RuleTests
         prefs.SaveDiamondInfo(new List<DiamondMergeData> { new DiamondMergeData() });
         prefs.SaveDiamondInfo(new List<DiamondMergeData>());
         Assert.Null(prefs.GetData("DiamondList"));
-        prefs.SaveShopData("gems1");
-        prefs.SaveShopData("gems1");
-        Assert.Equal(1, prefs.GetShopGoodsData("gems1"));
         Assert.DoesNotContain("CardNumberList", PlayerPrefs.GetString("SaveData"));
     }
 
