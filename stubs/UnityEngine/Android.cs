@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the Android bridge. "com.unity3d.player.UnityPlayer".currentActivity is
-// an activity that does no native work: every Call or CallStatic on it prints "[android] Name(args)".
+// an activity that does no native work: every CallStatic on it prints "[android] Name(args)".
 // Its purchase calls answer unpaid, so nothing comes back, unless a test sets AnswerPaid: then they
 // answer as the Android side's UnitySendMessage would: OnBuyGoogs, OnBuySubscribe and OnRestoreIAP with
 // "BuyGoods <product id>" to the object named PlatformUtil (method SDKCallBack), order_pay with its goods
@@ -14,8 +14,6 @@ namespace UnityEngine
     {
         /// <summary>Set only by a test's own call: purchases then answer as paid.</summary>
         public static bool AnswerPaid;
-
-        public void Call(string methodName, params object[] args) { CallStatic(methodName, args); }
 
         public void CallStatic(string methodName, params object[] args)
         {

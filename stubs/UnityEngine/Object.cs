@@ -58,7 +58,6 @@ namespace UnityEngine
         internal bool isAsset;
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { Engine.AddRoot(this); }
         internal GameObject(string name, bool asset)
         {
@@ -70,7 +69,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelfFlag; } }
         public bool activeInHierarchy
         {
