@@ -26,6 +26,7 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        static readonly Dictionary<string, Object> found = new Dictionary<string, Object>();
         static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
@@ -33,13 +34,16 @@ namespace UnityEngine
 
         public static Object Load(string path, Type type)
         {
+            // A path found once is not looked up on disk again.
+            string key = type.Name + ":" + path;
+            if (found.TryGetValue(key, out Object known)) return known;
             string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
             if (!Directory.Exists(dir)) return null;
             foreach (string file in Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal))
             {
                 if (Path.GetFileNameWithoutExtension(file) != Path.GetFileName(path)) continue;
                 Object asset = Asset(file, type);
-                if (asset != null) return asset;
+                if (asset != null) return found[key] = asset;
             }
             return null;
         }
