@@ -423,6 +423,7 @@ public class GameManager : Singletion<GameManager>
         }
 
         Singleton<GamePlayerPrefsManager>.Instance.SaveMergeNumberInfo(mergeNumberList);
+        SaveDiamondMerge();
     }
     /// <summary>
     /// 保存大小卡片数值

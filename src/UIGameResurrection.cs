@@ -167,6 +167,7 @@ public class UIGameResurrection : BaseUIPage
         Singletion<GameManager>.Instance.isFinish = false;
         // The hand is refilled and dragging is turned on again so play can go on after the revive.
         UIManager.Instance.GetPage<UIGameRun>().SupplyCardFull();
+        Singletion<GameManager>.Instance.SaveMergeNumber();
         
         Singletion<GameManager>.Instance.isDrag = true;
     }

@@ -233,6 +233,11 @@ public class PlayTests
         Assert.NotEqual(Play.Calm(), Play.Board());
     }
 
+    static object DiamondAt(int column, int line)
+    {
+        return new[] { new System.Collections.Generic.Dictionary<string, int> { ["DiamondColumnIndex"] = column, ["DiamondLineIndex"] = line } };
+    }
+
     [Fact]
     public void LeavingAndRelaunchingRestoreTheGame()
     {
@@ -240,23 +245,45 @@ public class PlayTests
         Play play = Play.Playing(Play.Calm(), new[] { 1, -1, 2, 1, 1 }, save =>
         {
             save["GameScore"] = 70;
-            save["DiamondList"] = new[] { new System.Collections.Generic.Dictionary<string, int> { ["DiamondColumnIndex"] = 2, ["DiamondLineIndex"] = 2 } };
+            save["DiamondList"] = DiamondAt(2, 2);
         });
         Assert.Equal(new Vector3(0, 100), DiamondTile().position);
-        play.Do("drag " + Play.FrontCard + " " + Play.Cell(0, 0), "wait 1");
+        play.Do("drag " + Play.FrontCard + " " + Play.Cell(0, 0), "wait 1", "drag " + Play.FrontCard + " " + Play.Cell(2, 1), "wait 2");
+        Assert.Equal(new Vector3(0, -100), DiamondTile().position);
+        int[][] board = Play.Board();
+        string[] cards = Play.Cards();
+        string score = Play.Text(Play.Run + "Anchors_Up/Text_Score");
         play.Do("tap " + Play.Run + "Anchors_Up/Button_Pause", "tap NormalRoot/UIGamePause/Button_Home", "wait 0.5");
         play.Do("tap " + Play.Menu + "Anchors_Down/Button_Start", "wait 1");
-        int[][] board = Play.Calm();
-        board[0][0] = 2;
+        Assert.Equal(2, board[0][0]);
         Assert.Equal(board, Play.Board());
-        Assert.Equal(new[] { "Num_-1", "Num_+2", "Num_+1", "Num_+1" }, Play.Cards());
-        Assert.Equal(new Vector3(0, 100), DiamondTile().position);
-        Assert.Equal("70", Play.Text(Play.Run + "Anchors_Up/Text_Score"));
+        Assert.Equal(cards, Play.Cards());
+        Assert.Equal(new Vector3(0, -100), DiamondTile().position);
+        Assert.Equal(score, Play.Text(Play.Run + "Anchors_Up/Text_Score"));
 
         string relaunch = Play.Launch(play.Data, "wait 1", "tap " + Play.Menu + "Anchors_Down/Button_Start", "wait 1", "screen");
         Assert.Contains("MergeItem(Clone) -400,-300 200x200 sprite Num_02", relaunch);
-        Assert.Contains("Card(Clone) 250,-804 400x400 sprite Num_-1", relaunch);
-        Assert.Contains("Text_Score 0,780 400x100 text \"70\"", relaunch);
+        Assert.Contains("MergeItem(Clone)/Image_Diamond 60,-40 ", relaunch);
+        Assert.Contains("Card(Clone) 250,-804 400x400 sprite " + cards[0], relaunch);
+        Assert.Contains("Text_Score 0,780 400x100 text \"" + score + "\"", relaunch);
+    }
+
+    [Fact]
+    public void ReviveAndRestartSaveTheBoardWithItsDiamonds()
+    {
+        if (Fresh.Outside(this)) return;
+        Play play = Play.Playing(Play.Calm(), new[] { 1 }, save => save["DiamondList"] = DiamondAt(2, 2));
+        string pause = "tap " + Play.Run + "Anchors_Up/Button_Pause";
+        string[] leaveAndPlay = { pause, "tap NormalRoot/UIGamePause/Button_Home", "wait 0.5", "tap " + Play.Menu + "Anchors_Down/Button_Start", "wait 1" };
+        play.Do("drag " + Play.FrontCard + " " + Play.Cell(0, 0), "wait 2.2", "tap NormalRoot/UIGameResurrection/Static_Image_Bg/Button_FirstBuyRes", "wait 1");
+        play.Do(leaveAndPlay);
+        Assert.Equal(2, Play.Board()[0][0]);
+        Assert.Equal(new Vector3(0, 100), DiamondTile().position);
+
+        play.Do(pause, "tap NormalRoot/UIGamePause/Button_Reset", "wait 1");
+        Assert.Null(DiamondTile());
+        play.Do(leaveAndPlay);
+        Assert.Null(DiamondTile());
     }
 }
 
