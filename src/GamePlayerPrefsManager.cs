@@ -159,7 +159,7 @@ public class GamePlayerPrefsManager : Singleton<GamePlayerPrefsManager>
         else
         {
             int ncount = int.Parse(jsonData[ShopData][_goodsid].ToString());
-            jsonData[ShopData][_goodsid] = ncount;
+            jsonData[ShopData][_goodsid] = ncount + 1;
         }
         SaveData();
     }
@@ -213,6 +213,7 @@ public class GamePlayerPrefsManager : Singleton<GamePlayerPrefsManager>
     public void SaveMergeNumberInfo(List<List<int>> _numberList){
         if(_numberList.Count == 0){
             DelectData(MergeNumberList);
+            return;
         }
         jsonData[MergeNumberList] = new JsonData();
         for (int i = 0; i < _numberList.Count; i++)

@@ -64,6 +64,7 @@ public class PartTests
         prefs.SaveData("TokenReward", "later");
         prefs.SaveSkinData(new List<int> { 1, 3 });
         prefs.SaveShopData("gems1");
+        prefs.SaveShopData("gems1");
         prefs.SaveSignInData("then", 3);
         prefs.SaveSingleSignInData("2", 4);
         prefs.SaveTasksData("5", 9);
@@ -78,7 +79,7 @@ public class PartTests
         Assert.Equal(0, again.GetFloatData("Volume"));
         Assert.Equal("later", again.GetStringData("TokenReward"));
         Assert.Equal(new[] { 1, 3 }, again.GetSkinsData());
-        Assert.Equal(1, again.GetShopGoodsData("gems1"));
+        Assert.Equal(2, again.GetShopGoodsData("gems1"));
         again.GetSignInData(out string time, out int count);
         Assert.Equal(("then", 3), (time, count));
         Assert.Equal(4, again.GetSingleSignInData("2"));
@@ -86,6 +87,11 @@ public class PartTests
         Assert.Equal(new[] { new[] { 1, 2 }, new[] { 3 } }, again.GetMergeNumberInfo().Select(c => c.ToArray()));
         Assert.Equal(new[] { 1, -1 }, again.GetCardNumberInfo());
         Assert.Equal((4, 1), again.GetDiamondMergeData().Select(d => (d.ColumnIndex, d.LineIndex)).Single());
+
+        again.SaveMergeNumberInfo(new List<List<int>>());
+        GamePlayerPrefsManager emptied = new GamePlayerPrefsManager();
+        emptied.Init();
+        Assert.Equal(new[] { 1, -1 }, emptied.GetCardNumberInfo());
     }
 
     [Fact]
