@@ -118,6 +118,10 @@ public class GameSdkManager : Singleton<GameSdkManager>
                 //移除广告，调取原生界面
                 PlatformUtil.Instance().OnCloseAdBanner();
             }
+            else if (str[1] == GameStaticData.Subscribe)
+            {
+                GamePlayerPrefsManager.Instance.SaveData(GamePlayerPrefsManager.Subscribe,1);
+            }
         }
         else if (_case == FromTypeName)
         {

@@ -45,6 +45,12 @@ public class PageTests
         play.Do("tap NormalRoot/UIGameSubscription/Image_Right/Button_Buy", "tap NormalRoot/UIGameSubscription/Button_Close");
         Assert.Contains("[android] OnBuySubscribe(cb_subscribe, 6.99, 0)", play.Printed);
         Assert.True(Play.Shown("NormalRoot/UIGameSubscription"));
+        Assert.Equal(0, play.Saved("Subscribe"));
+        AndroidJavaObject.AnswerPaid = true;
+        play.Do("tap NormalRoot/UIGameSubscription/Image_Right/Button_Buy");
+        Assert.Equal(1, play.Saved("Subscribe"));
+        UIManager.Instance.ShowPage<UIGameSubscription>();
+        Assert.False(Play.Shown("NormalRoot/UIGameSubscription/Image_Right/Button_Buy"));
 
         UIManager.Instance.ShowPage<UIGameTips>("Tap to continue");
         Assert.Equal("Tap to continue", Play.Text("PopupRoot/UIGameTips/Text/Text_Tips"));
