@@ -92,6 +92,8 @@ public class UIGameStart : BaseUIPage
         notAdsBtn = transform.Find("Anchors_Right/Button_ExemptAdvertising").GetComponent<Button>();
         notAdsBtn.onClick.AddListener(() =>
         {
+            TestExtend.PlayAudio(notAdsBtn);
+            PlatformUtil.Instance().OnCloseElect();
             UIManager.Instance.ShowPage<UIGameNotAds>();
         });
         shopBtn = transform.Find("Anchors_UpLeft/Button_Shop").GetComponent<Button>();

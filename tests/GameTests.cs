@@ -367,7 +367,10 @@ public class ServiceTests
     {
         if (Fresh.Outside(this)) return;
         Play play = new Play(Play.Save());
+        int launched = play.Printed.Length;
         play.Do("tap " + Play.Menu + "Anchors_Right/Button_ExemptAdvertising");
+        Assert.Contains("[audio] Button", play.Printed.Substring(launched));
+        Assert.EndsWith("[android] OnCloseElect()", play.Printed.Trim());
         string page = "NormalRoot/UIGameNotAds/Request/Static_Image_Bg/";
         Assert.True(Play.Shown(page + "Button_Buy"));
         play.Do("tap " + page + "Button_Buy");
