@@ -275,7 +275,7 @@ public class PlayTests
         Play play = Play.Playing(Play.Calm(), new[] { 1 }, save => save["DiamondList"] = DiamondAt(2, 2));
         string pause = "tap " + Play.Run + "Anchors_Up/Button_Pause";
         string[] leaveAndPlay = { pause, "tap NormalRoot/UIGamePause/Button_Home", "wait 0.5", "tap " + Play.Menu + "Anchors_Down/Button_Start", "wait 1" };
-        play.Do("drag " + Play.FrontCard + " " + Play.Cell(0, 0), "wait 2.2", "tap NormalRoot/UIGameResurrection/Static_Image_Bg/Button_FirstBuyRes", "wait 1");
+        play.Do("drag " + Play.FrontCard + " " + Play.Cell(0, 0), "wait 1", "tap NormalRoot/UIGameResurrection/Static_Image_Bg/Button_FirstBuyRes", "wait 1");
         play.Do(leaveAndPlay);
         Assert.Equal(2, Play.Board()[0][0]);
         Assert.Equal(new Vector3(0, 100), DiamondTile().position);
