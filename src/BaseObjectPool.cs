@@ -84,6 +84,12 @@ public class BaseObjectPool : BaseObject
     {
         if (_go == null)
             return;
+        // A full pool keeps no more: the object is destroyed instead.
+        if (this.pool.Count >= this.maxCount)
+        {
+            GameObject.Destroy(_go);
+            return;
+        }
         // Detaching keeps a pooled object from being destroyed along with its former parent.
         _go.transform.SetParent(null);
         // There is no duplicate check. Return each object once, or it can be handed out twice.

@@ -227,9 +227,9 @@ public class GameManager : Singletion<GameManager>
 
         // Example: going from 500 to 800 at deltaTime 0.02 gives (800 − 500) × 0.02 = 6 per frame.
         updateScoreInterval = (_curScore - updateScore) * Time.deltaTime;//获得变化差值速度
-        int num = interval < 0 ? -1 : 1;
-        interval = Mathf.Abs(interval) < 1 ? 1 : Mathf.Abs(interval);
-        interval = interval * num;
+        int num = updateScoreInterval < 0 ? -1 : 1;
+        updateScoreInterval = Mathf.Abs(updateScoreInterval) < 1 ? 1 : Mathf.Abs(updateScoreInterval);
+        updateScoreInterval = updateScoreInterval * num;
         curScore = _curScore;
         // The target score is saved under "GameScore" before the animation reaches it.
         Singleton<GamePlayerPrefsManager>.Instance.SaveData("GameScore", curScore);
@@ -366,7 +366,7 @@ public class GameManager : Singletion<GameManager>
 
         // The checks keep column and line at 4 or below, so at most a 5 × 5 grid is searched. The
         // Contains checks add each controller once.
-        if (_column < 4 && _column < Singletion<GameManager>.instance.mergeItemCtrls.Count - 1 && _line < Singletion<GameManager>.Instance.mergeItemCtrls[_column + 1].Count - 1)
+        if (_column < 4 && _column < Singletion<GameManager>.instance.mergeItemCtrls.Count - 1 && _line < Singletion<GameManager>.Instance.mergeItemCtrls[_column + 1].Count)
         {
             Debug.Log(_column);
             Debug.Log(_line);

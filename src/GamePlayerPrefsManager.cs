@@ -374,6 +374,9 @@ public class GamePlayerPrefsManager : Singleton<GamePlayerPrefsManager>
 
     public List<List<int>> GetMergeNumberInfo(){
         List<List<int>> _numberList = new List<List<int>>();
+        if(!Detection(MergeNumberList)){
+            return _numberList;
+        }
         for (int i = 0; i < jsonData[MergeNumberList].Count; i++)
         {
             _numberList.Add(new List<int>());
@@ -387,6 +390,9 @@ public class GamePlayerPrefsManager : Singleton<GamePlayerPrefsManager>
 
     public List<int> GetCardNumberInfo(){
         List<int> _numberList = new List<int>();
+        if(!Detection(CardNumberList)){
+            return _numberList;
+        }
         for (int i = 0; i < jsonData[CardNumberList].Count; i++)
         {
             _numberList.Add(int.Parse(jsonData[CardNumberList][i].ToString()));

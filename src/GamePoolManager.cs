@@ -95,6 +95,7 @@ public class GamePoolManager
         LoadRainbowPrefab();
         LoadDiamondPrefab();
         LoadEliminatePrefab();
+        LoadEffectPrefabs();
     }
 
     public static void ClearAll(){

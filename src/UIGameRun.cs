@@ -583,7 +583,7 @@ public class UIGameRun : BaseUIPage
                     float _time = MergeDropColumnInterval * _columnIndex + MergeDropLineInterval * j;
                     if (_time > _interval)
                         _interval = _time;
-                    Singletion<TimeReckonManager>.Instance.CreateTimeReckon(_mic.gameobject).StartTimerForSecond(_interval, delegate ()
+                    Singletion<TimeReckonManager>.Instance.CreateTimeReckon(_mic.gameobject).StartTimerForSecond(_time, delegate ()
                     {
                         _mic.transform.DOLocalMoveY(_posY, MergeItemDropTimes);
                     });

@@ -118,6 +118,7 @@ public partial class UIGameTeach : BaseUIPage
         {
             cardCtrl.MergeAction(curMerge.mergeItem);
         }
+        curMerge = null;
     }
 
     /// <summary>
@@ -200,12 +201,12 @@ public partial class UIGameTeach : BaseUIPage
     }
 
     /// <summary>
-    /// This overload adds neighbours without comparing numbers; detectionMergeList stops columns
+    /// This overload adds the neighbours with _last's number; detectionMergeList stops columns
     /// from being visited twice.
     /// </summary>
     void GetMergeItemsBaseTarget(MergeItemCtrl _last, int _step, int _column = 0)
     {
-        if (_column < mergeItemCtrls.Count - 1)
+        if (_column < mergeItemCtrls.Count - 1 && mergeItemCtrls[_column + 1].Number == _last.Number)
         {
             MergeItemCtrl mergeNextColumn = mergeItemCtrls[_column + 1];
 
@@ -222,7 +223,7 @@ public partial class UIGameTeach : BaseUIPage
                 GetMergeItemsBaseTarget(mergeNextColumn, _step + 1, _column + 1);
             }
         }
-        if (_column > 0)
+        if (_column > 0 && mergeItemCtrls[_column - 1].Number == _last.Number)
         {
             MergeItemCtrl mergeLastColumn = mergeItemCtrls[_column - 1];
 

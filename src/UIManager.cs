@@ -354,10 +354,10 @@ public class UIManager : MonoBehaviour
             var pageNameStr = pageList[pageList.Count - 1].GetType().ToString();
             var page = pageList[pageList.Count - 1];
             if (page.isAsyncUI)
-                ShowPage(pageNameStr, page, () => { closePage.Hide(); });
+                ShowPage(pageNameStr, page, () => { closePage.Hide(); }, page.data);
             else
             {
-                ShowPage(pageNameStr, page);
+                ShowPage(pageNameStr, page, page.data);
                 closePage.Hide();
             }
         }
@@ -394,16 +394,16 @@ public class UIManager : MonoBehaviour
                     ShowPage(type, page, () =>
                     {
                         target.Hide();
-                    });
+                    }, page.data);
                 else
                 {
-                    ShowPage(type, page);
+                    ShowPage(type, page, page.data);
                     target.Hide();
                 }
                 return;
             }
         }
-        else if (target.CheckIfNeedBack())
+        else if (target.CheckIfNeedBack() && pageList.Count > 0)
         {
             pageList[pageList.Count - 1].Refresh();
         }

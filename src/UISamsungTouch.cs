@@ -3,10 +3,10 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Tap detector: fires the callback when the pointer is dropped within 0.2 world units of where it
+/// Tap detector: fires the callback when the pointer is released within 0.2 world units of where it
 /// went down.
 /// </summary>
-public class UISamsungTouch : MonoBehaviour, IDropHandler,IPointerDownHandler
+public class UISamsungTouch : MonoBehaviour, IPointerUpHandler,IPointerDownHandler
 {
     protected Vector3 m_StartDrag;
     protected Vector3 m_EndDrag;
@@ -31,7 +31,7 @@ public class UISamsungTouch : MonoBehaviour, IDropHandler,IPointerDownHandler
         RectTransformUtility.ScreenPointToWorldPointInRectangle(transform as RectTransform, eventData.position, eventData.enterEventCamera, out m_StartDrag);
     }
 
-    public void OnDrop(PointerEventData eventData)
+    public void OnPointerUp(PointerEventData eventData)
     {
         RectTransformUtility.ScreenPointToWorldPointInRectangle(transform as RectTransform, eventData.position, eventData.enterEventCamera, out m_EndDrag);
         if (Vector3.Distance(m_StartDrag, m_EndDrag) < 0.2f)

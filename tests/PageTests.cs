@@ -96,6 +96,9 @@ public class PageTests
         play.Do("drag " + Play.FrontCard + " 0,-300", "wait 1");
         Assert.False(Play.Shown("NormalRoot/UIGameTeach/Button_Continue"));
         play.Do("drag " + Play.FrontCard + " -200,-300", "wait 1.5");
+        play.Do("tap " + Play.FrontCard, "wait 1.5");
+        Transform hand = Play.Find("NormalRoot/UIGameTeach/Anchors_Center/CardFrame");
+        Assert.Equal(4, Enumerable.Range(0, hand.childCount).Count(i => hand.GetChild(i).gameObject.activeSelf));
         play.Do("drag " + Play.FrontCard + " -200,-300", "wait 1.5");
         Assert.True(finger.GetBool("2"));
         Assert.True(Play.Shown("NormalRoot/UIGameTeach/Static_Text_02"));

@@ -127,8 +127,10 @@ public class PartTests
         Assert.Equal(101, fired);
         Assert.Null(timers.GetTimeReckonBaseName("Again"));
 
+        GameStaticDataManager.LoadData();
         GamePoolManager.LoadAllPrefabs();
         Transform board = new GameObject("Board").transform;
+        Assert.NotNull(GamePoolManager.CreateEffect(2, null));
         MergeItemCtrl tile = Singletion<GameEntityManager>.Instance.CreateMergeItem(board, 3, board);
         CardCtrl card = Singletion<GameEntityManager>.Instance.CreateCard(board, -2);
         Assert.Equal("Num_03", tile.gameobject.GetComponent<Image>().sprite.name);

@@ -206,6 +206,17 @@ public class RuleTests
         Assert.True(Play.Shown("NormalRoot/UIGameSetting"));
         Assert.False(Play.Shown(Play.Menu));
 
+        ui.ShowPage<UIGameDailyReward>(3);
+        ui.ShowPage<UIGameSetting>();
+        ui.ClosePage();
+        Assert.True(Play.Shown("NormalRoot/UIGameDailyReward/Content/Day2/Static_Image"));
+        Assert.False(Play.Shown("NormalRoot/UIGameDailyReward/Content/Day3/Static_Image"));
+
+        ui.ClearList();
+        ui.ShowPage<UIGameTips>("Tap to continue");
+        ui.ClosePage<UIGameTips>();
+        Assert.False(Play.Shown("PopupRoot/UIGameTips"));
+
         GameStateManager.Instance.EnterNextState(GameStateEnum.Pause);
         Assert.False(Play.Shown(Play.Run));
     }
@@ -240,6 +251,8 @@ public class RuleTests
         prefs.DelectData("Nothing");
         prefs.SaveCardNumberInfo(new List<int>());
         Assert.Null(prefs.GetData("CardNumberList"));
+        Assert.Empty(prefs.GetCardNumberInfo());
+        Assert.Empty(prefs.GetMergeNumberInfo());
         prefs.SaveDiamondInfo(new List<DiamondMergeData> { new DiamondMergeData() });
         prefs.SaveDiamondInfo(new List<DiamondMergeData>());
         Assert.Null(prefs.GetData("DiamondList"));

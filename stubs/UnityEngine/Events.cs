@@ -4,7 +4,8 @@
 // overrideSorting come above by sortingOrder; otherwise what is drawn later (later in the hierarchy)
 // comes first. StandaloneInputModule routes the host's pointer as Unity does: down to the first
 // IPointerDownHandler up from the top hit, drag and up to the pressed object's handlers, click to its
-// IPointerClickHandler when released over it, drop to the IDropHandler under the release point.
+// IPointerClickHandler when released over it, drop to the IDropHandler under the release point after a
+// drag.
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -151,7 +152,7 @@ namespace UnityEngine.EventSystems
             GameObject clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
             if (pointer.pointerPress != null && pointer.pointerPress == clickHandler && pointer.eligibleForClick)
                 ExecuteEvents.Execute(pointer.pointerPress, pointer, ExecuteEvents.pointerClickHandler);
-            ExecuteEvents.ExecuteHierarchy(over, pointer, ExecuteEvents.dropHandler);
+            if (pointer.dragging) ExecuteEvents.ExecuteHierarchy(over, pointer, ExecuteEvents.dropHandler);
             if (pointer.dragging) ExecuteEvents.Execute(pointer.pointerDrag, pointer, ExecuteEvents.endDragHandler);
             pointer = null;
         }
