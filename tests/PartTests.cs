@@ -229,7 +229,7 @@ public class PartTests
         GameObject switcher = Ui("Switch", new Vector2(0, -300));
         Image shown = new GameObject("Icon").AddComponent<Image>();
         shown.transform.SetParent(switcher.transform);
-        UISpritesWitch sprites = switcher.AddComponent<UISpritesWitch>();
+        UISpritesSwitch sprites = switcher.AddComponent<UISpritesSwitch>();
         sprites.Sprites = Resources.LoadAll<Sprite>("Sprites/Box/Tile_Number").Take(3).ToList();
         int state = -1;
         sprites.pointerCallback = s => state = s;
@@ -389,8 +389,8 @@ public class PartTests
         GameObject first = new GameObject("Keeper"), second = new GameObject("Keeper");
         first.SetActive(false);
         second.SetActive(false);
-        first.AddComponent<dasdadad>().DontDestroyObjects = new[] { music };
-        second.AddComponent<dasdadad>().DontDestroyObjects = new[] { copy };
+        first.AddComponent<DontDestroy>().DontDestroyObjects = new[] { music };
+        second.AddComponent<DontDestroy>().DontDestroyObjects = new[] { copy };
         first.SetActive(true);
         second.SetActive(true);
         Assert.False(music == null);

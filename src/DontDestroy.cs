@@ -3,7 +3,7 @@ using UnityEngine;
 /// 此脚本用于在开始场景中的背景音乐不被销毁,
 /// unity内置API DontDestroyOnLoad()
 /// </summary>
-public class dasdadad : MonoBehaviour
+public class DontDestroy : MonoBehaviour
 {
     /// <summary>
     /// Static, so it survives scene loads. Only the first instance keeps its objects. Later copies

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 [RequireComponent(typeof(Image))]
-public class UISpritesWitch : MonoBehaviour,IPointerClickHandler
+public class UISpritesSwitch : MonoBehaviour,IPointerClickHandler
 {
     public List<Sprite> Sprites;
     [HideInInspector]
