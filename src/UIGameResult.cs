@@ -44,7 +44,7 @@ public class UIGameResult : BaseUIPage
         homeBtn = transform.Find("Static_Image_Bg/Button_Home").GetComponent<Button>();
         homeBtn.onClick.AddListener(delegate ()
         {
-            TestExtend.PlayAudio(homeBtn);
+            ComponentExtend.PlayAudio(homeBtn);
             UIManager.Instance.ClosePage<UIGameResult>();
             // Merge items and cards are cleared before the state change so the next state starts
             // from an empty board.
@@ -57,7 +57,7 @@ public class UIGameResult : BaseUIPage
         continueBtn = transform.Find("Static_Image_Bg/Button_Continue").GetComponent<Button>();
         continueBtn.onClick.AddListener(delegate ()
         {
-            TestExtend.PlayAudio(continueBtn);
+            ComponentExtend.PlayAudio(continueBtn);
             UIManager.Instance.ClosePage<UIGameResult>();
             Singletion<GameManager>.Instance.ClearMergeItems();
             Singletion<GameManager>.Instance.ClearCards();
@@ -67,14 +67,14 @@ public class UIGameResult : BaseUIPage
         shareBtn = transform.Find("Static_Image_Bg/Button_Share").GetComponent<Button>();
         shareBtn.onClick.AddListener(delegate ()
         {
-            TestExtend.PlayAudio(shareBtn);
+            ComponentExtend.PlayAudio(shareBtn);
             UnityEngine.Random.Range(0, GameStaticData.msgArr.Length);
         });
 
         likeBtn = transform.Find("Static_Image_Bg/Button_Like").GetComponent<Button>();
         likeBtn.onClick.AddListener(delegate ()
         {
-            TestExtend.PlayAudio(likeBtn);
+            ComponentExtend.PlayAudio(likeBtn);
             if (GameLogic.isDebug)
             {
                 return;

@@ -28,7 +28,7 @@ public class UIGameResurrection : BaseUIPage
         revive1Btn = transform.Find("Static_Image_Bg/Button_WatchAds").GetComponent<Button>();
         revive1Btn.onClick.AddListener(delegate ()
         {
-            TestExtend.PlayAudio(revive1Btn);
+            ComponentExtend.PlayAudio(revive1Btn);
             if (GameLogic.isDebug || Singleton<GamePlayerPrefsManager>.Instance.GetIntData("Subscribe") == 1)
             {
                 ReviveCallback();
@@ -39,7 +39,7 @@ public class UIGameResurrection : BaseUIPage
         revive2Btn = transform.Find("Static_Image_Bg/Button_FirstBuyRes").GetComponent<Button>();
         revive2Btn.onClick.AddListener(delegate ()
         {
-            TestExtend.PlayAudio(revive2Btn);
+            ComponentExtend.PlayAudio(revive2Btn);
             // Too few gems opens the shop, and no revive happens.
             if (GameData.GameToken < 15)
             {
@@ -66,7 +66,7 @@ public class UIGameResurrection : BaseUIPage
         revive3Btn = transform.Find("Static_Image_Bg/Button_SecondBuyRes").GetComponent<Button>();
         revive3Btn.onClick.AddListener(delegate ()
         {
-            TestExtend.PlayAudio(revive3Btn);
+            ComponentExtend.PlayAudio(revive3Btn);
             // Later revives cost 25 gems. The balance is checked before anything is taken, so it
             // cannot go below zero.
             if (GameData.GameToken < 25)
@@ -88,7 +88,7 @@ public class UIGameResurrection : BaseUIPage
         refuseBtn = transform.Find("Static_Image_Bg/Button_Close").GetComponent<Button>();
         refuseBtn.onClick.AddListener(delegate ()
         {
-            TestExtend.PlayAudio(refuseBtn);
+            ComponentExtend.PlayAudio(refuseBtn);
             UIManager.Instance.ClosePage<UIGameResurrection>();
 
             //没有插屏广告不拉插屏
@@ -116,19 +116,19 @@ public class UIGameResurrection : BaseUIPage
         reviceCountdown = 6;
         curCountdown = 1;
         curTime = 0;
-        TestExtend.SetActive(revive1Btn, false);
-        TestExtend.SetActive(revive2Btn, false);
-        TestExtend.SetActive(revive3Btn, false);
+        ComponentExtend.SetActive(revive1Btn, false);
+        ComponentExtend.SetActive(revive2Btn, false);
+        ComponentExtend.SetActive(revive3Btn, false);
         // A ReviveCount of 2 means no revive has been used yet, so the cheaper options are shown.
         // Any other value shows only the 25-gem button.
         if (Singletion<GameManager>.Instance.ReviveCount == 2)
         {
-            TestExtend.SetActive(revive1Btn, true);
-            TestExtend.SetActive(revive2Btn, true);
+            ComponentExtend.SetActive(revive1Btn, true);
+            ComponentExtend.SetActive(revive2Btn, true);
         }
         else
         {
-            TestExtend.SetActive(revive3Btn, true);
+            ComponentExtend.SetActive(revive3Btn, true);
         }
         
         Singletion<GameManager>.Instance.isRevice = true;
@@ -153,7 +153,7 @@ public class UIGameResurrection : BaseUIPage
         // The decline button shows 2 seconds after the countdown starts.
         if (curTime >= 2)
         {
-            TestExtend.SetActive(refuseBtn, true);
+            ComponentExtend.SetActive(refuseBtn, true);
         }
     }
 

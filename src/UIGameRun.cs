@@ -142,7 +142,7 @@ public class UIGameRun : BaseUIPage
         pauseBtn = transform.Find("Anchors_Up/Button_Pause").GetComponent<Button>();
         pauseBtn.onClick.AddListener(delegate ()
         {
-            TestExtend.PlayAudio(pauseBtn);
+            ComponentExtend.PlayAudio(pauseBtn);
             if (Singletion<GameManager>.Instance.isCourse)
                 return;
             // The 180 s gap only controls whether lastInterstitialDate is refreshed. The pause
@@ -160,7 +160,7 @@ public class UIGameRun : BaseUIPage
         deleteBtn = transform.Find("Anchors_Center/Button_Delect").GetComponent<Button>();
         deleteBtn.onClick.AddListener(delegate ()
         {
-            TestExtend.PlayAudio(deleteBtn);
+            ComponentExtend.PlayAudio(deleteBtn);
             if (Singletion<GameManager>.Instance.isCourse)
                 return;
             if (GameLogic.isDebug == false)
@@ -179,7 +179,7 @@ public class UIGameRun : BaseUIPage
         fillBtn = transform.Find("Anchors_Right/Button_FillUp").GetComponent<Button>();
         fillBtn.onClick.AddListener(delegate ()
         {
-            TestExtend.PlayAudio(fillBtn);
+            ComponentExtend.PlayAudio(fillBtn);
             if (Singletion<GameManager>.Instance.isCourse)
                 return;
             if (Singletion<GameManager>.Instance.isDrag == false)
@@ -202,13 +202,13 @@ public class UIGameRun : BaseUIPage
         tokenBtn = transform.Find("Anchors_UpRight/Diamond/Button_Buy").GetComponent<Button>();
         tokenBtn.onClick.AddListener(delegate ()
         {
-            TestExtend.PlayAudio(tokenBtn);
+            ComponentExtend.PlayAudio(tokenBtn);
             UIManager.Instance.ShowPage<UIGameShop>();
         });
         hammerBtn = transform.Find("Anchors_Right/Button_Hammer").GetComponent<Button>();
         hammerBtn.onClick.AddListener(delegate ()
         {
-            TestExtend.PlayAudio(hammerBtn);
+            ComponentExtend.PlayAudio(hammerBtn);
             // Tapping is allowed while the board is idle (isDrag) or to cancel an active hammer.
             // Toggling isDrag together with isHammer locks dragging while the tool is armed.
             if ((!Singletion<GameManager>.Instance.isDrag) && (!Singletion<GameManager>.Instance.isHammer))
@@ -250,7 +250,7 @@ public class UIGameRun : BaseUIPage
         rainbowBtn = transform.Find("Anchors_Right/Button_Rainbow").GetComponent<Button>();
         rainbowBtn.onClick.AddListener(delegate ()
         {
-            TestExtend.PlayAudio(rainbowBtn);
+            ComponentExtend.PlayAudio(rainbowBtn);
             if ((!Singletion<GameManager>.Instance.isDrag) && (!Singletion<GameManager>.Instance.isRainbow))
                 return;
             // The rainbow costs 20 tokens, checked here and taken in MergeClick. The overlay
@@ -287,7 +287,7 @@ public class UIGameRun : BaseUIPage
         freeBtn = transform.Find("Anchors_UpRight/Button_FreeDiamond").GetComponent<Button>();
         freeBtn.onClick.AddListener(delegate ()
         {
-            TestExtend.PlayAudio(freeBtn);
+            ComponentExtend.PlayAudio(freeBtn);
             if (GameLogic.isDebug)
             {
                 Singleton<GameSdkManager>.Instance.SDKCallBack("Rewarded" + " " + "1" + " " + "TokenReward");
@@ -310,7 +310,7 @@ public class UIGameRun : BaseUIPage
         maxScoreText.text = GameData.MaxGameScore.ToString();
         curScoreText.text = Singletion<GameManager>.Instance.curScore.ToString();
         tokenText.text = GameData.GameToken.ToString();
-        TestExtend.SetActive(deleteBtn, false);
+        ComponentExtend.SetActive(deleteBtn, false);
         SetLevelInfo();
         TimeSpan _timeSpan = Singletion<GameManager>.Instance.nextFreeDate - DateTime.Now;
         if (_timeSpan.TotalSeconds <= 0)

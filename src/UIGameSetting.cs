@@ -40,14 +40,14 @@ public class UIGameSetting : BaseUIPage
         closeBtn = transform.Find("BG/Button_Black").GetComponent<Button>();
         closeBtn.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(closeBtn);
+            ComponentExtend.PlayAudio(closeBtn);
             UIManager.Instance.ClosePage();
         });
 
         soundOpen = transform.Find("Button_SoundOpen").GetComponent<Button>();
         soundOpen.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(soundOpen);
+            ComponentExtend.PlayAudio(soundOpen);
             // The Open button is visible only while the state is 1. Clicking it stores 0, which
             // hides Open and shows Close.
             SetSoundState(0);
@@ -56,7 +56,7 @@ public class UIGameSetting : BaseUIPage
         soundClose = transform.Find("Button_SoundClose").GetComponent<Button>();
         soundClose.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(soundClose);
+            ComponentExtend.PlayAudio(soundClose);
             // The Close button is visible while the state is 0. Clicking it stores 1.
             SetSoundState(1);
         });
@@ -64,34 +64,34 @@ public class UIGameSetting : BaseUIPage
         musicOpen = transform.Find("Button_MusicOpen").GetComponent<Button>();
         musicOpen.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(musicOpen);
+            ComponentExtend.PlayAudio(musicOpen);
             SetMusicState(0);
         });
 
         musicClose = transform.Find("Button_MusicClose").GetComponent<Button>();
         musicClose.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(musicClose);
+            ComponentExtend.PlayAudio(musicClose);
             SetMusicState(1);
         });
 
         shockOpen = transform.Find("Button_ShockOpen").GetComponent<Button>();
         shockOpen.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(shockOpen);
+            ComponentExtend.PlayAudio(shockOpen);
             SetShockState(0);
         });
 
         shockClose = transform.Find("Button_ShockClose").GetComponent<Button>();
         shockClose.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(shockClose);
+            ComponentExtend.PlayAudio(shockClose);
             SetShockState(1);
         });
 
         restoreBtn = transform.Find("Button_Synchronize").GetComponent<Button>();
         restoreBtn.onClick.AddListener(() => {
-            TestExtend.PlayAudio(restoreBtn);
+            ComponentExtend.PlayAudio(restoreBtn);
             // In debug builds the handler returns before calling the platform layer.
             if (GameLogic.isDebug)
                 return;

@@ -29,42 +29,42 @@ public class UIGameShop : BaseUIPage
         backBtn = transform.Find("Static_Image_Bg/Button_Close").GetComponent<Button>();
         backBtn.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(transform);
+            ComponentExtend.PlayAudio(transform);
             UIManager.Instance.ClosePage(this);
         });
 
         Button noAads = transform.Find("Static_Image_Bg/Scroll View/Grid/NoAds/Button_Buy").GetComponent<Button>();
         noAads.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(transform);
+            ComponentExtend.PlayAudio(transform);
             IAPManager.Instance.BuyPackageNoAds();
         });
 
         Button restoreBtn = transform.Find("Static_Image_Bg/Button_Restore").GetComponent<Button>();
         restoreBtn.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(transform);
+            ComponentExtend.PlayAudio(transform);
             IAPManager.Instance.RestorePurchases();
         });
 
         Button iap1 = transform.Find("Static_Image_Bg/Scroll View/Grid/ShopItem1/Button_Buy").GetComponent<Button>();
         iap1.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(transform);
+            ComponentExtend.PlayAudio(transform);
             IAPManager.Instance.BuyPackageGems1();
         });
 
         Button iap2 = transform.Find("Static_Image_Bg/Scroll View/Grid/ShopItem2/Button_Buy").GetComponent<Button>();
         iap2.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(transform);
+            ComponentExtend.PlayAudio(transform);
             IAPManager.Instance.BuyPackageGems2();
         });
 
         Button iap3 = transform.Find("Static_Image_Bg/Scroll View/Grid/ShopItem3/Button_Buy").GetComponent<Button>();
         iap3.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(transform);
+            ComponentExtend.PlayAudio(transform);
             IAPManager.Instance.BuyPackageGems3();
         });
         tokenPos = transform.Find("Anchors_UpRight/TokenPos");

@@ -54,7 +54,7 @@ public class UIGameStart : BaseUIPage
         playBtn = transform.Find("Anchors_Down/Button_Start").GetComponent<Button>();
         playBtn.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(playBtn);
+            ComponentExtend.PlayAudio(playBtn);
             Singletion<GameManager>.Instance.gameType = GameType.Normal;
             GameStateManager.Instance.EnterNextState(GameStateEnum.Run);
         });
@@ -62,21 +62,21 @@ public class UIGameStart : BaseUIPage
         setBtn = transform.Find("Anchors_Down/Button_Settings").GetComponent<Button>();
         setBtn.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(setBtn);
+            ComponentExtend.PlayAudio(setBtn);
             UIManager.Instance.ShowPage<UIGameSetting>();
         });
 
         rankBtn = transform.Find("Anchors_UpLeft/Button_Rank").GetComponent<Button>();
         rankBtn.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(rankBtn);
+            ComponentExtend.PlayAudio(rankBtn);
             if (GameLogic.isDebug)
                 return;
             PlatformUtil.Instance().OnShowRanking();
         });
         likeBtn = transform.Find("Anchors_Down/Button_Praise").GetComponent<Button>();
         likeBtn.onClick.AddListener(() => {
-            TestExtend.PlayAudio(likeBtn);
+            ComponentExtend.PlayAudio(likeBtn);
             if (GameLogic.isDebug)
                 return;
             PlatformUtil.Instance().OnGoAppStore();
@@ -84,7 +84,7 @@ public class UIGameStart : BaseUIPage
         shareBtn = transform.Find("Anchors_Down/Button_Share").GetComponent<Button>();
         shareBtn.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(shareBtn);
+            ComponentExtend.PlayAudio(shareBtn);
             if (GameLogic.isDebug)
                 return;
             int ran = UnityEngine.Random.Range(0, GameStaticData.msgArr.Length);
@@ -92,13 +92,13 @@ public class UIGameStart : BaseUIPage
         notAdsBtn = transform.Find("Anchors_Right/Button_ExemptAdvertising").GetComponent<Button>();
         notAdsBtn.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(notAdsBtn);
+            ComponentExtend.PlayAudio(notAdsBtn);
             PlatformUtil.Instance().OnCloseElect();
             UIManager.Instance.ShowPage<UIGameNotAds>();
         });
         shopBtn = transform.Find("Anchors_UpLeft/Button_Shop").GetComponent<Button>();
         shopBtn.onClick.AddListener(() => {
-            TestExtend.PlayAudio(shopBtn);
+            ComponentExtend.PlayAudio(shopBtn);
             PlatformUtil.Instance().OnCloseElect();
             UIManager.Instance.ShowPage<UIGameShop>();
         });
@@ -106,7 +106,7 @@ public class UIGameStart : BaseUIPage
         tokenBtn = transform.Find("Anchors_UpRight/Diamond/Button_Buy").GetComponent<Button>();
         tokenBtn.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(tokenBtn);
+            ComponentExtend.PlayAudio(tokenBtn);
             PlatformUtil.Instance().OnCloseElect();
             UIManager.Instance.ShowPage<UIGameShop>();
         });
@@ -114,7 +114,7 @@ public class UIGameStart : BaseUIPage
         freeBtn = transform.Find("Anchors_UpRight/Button_FreeDiamond").GetComponent<Button>();
         freeBtn.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(freeBtn);
+            ComponentExtend.PlayAudio(freeBtn);
             if (GameLogic.isDebug)
             {
                 // In debug builds the rewarded-video callback is faked directly, as if one
@@ -178,7 +178,7 @@ public class UIGameStart : BaseUIPage
         }
         // The rank button is always hidden here, which makes its click handler unreachable from
         // this page.
-        TestExtend.SetActive(rankBtn, false);
+        ComponentExtend.SetActive(rankBtn, false);
         // Only the value 1 hides the button; an unset key leaves it visible.
         if (Singleton<GamePlayerPrefsManager>.Instance.GetIntData("NotAds") == 1)
         {

@@ -28,7 +28,7 @@ public class UIGameSubscription : BaseUIPage
         subscriptionBtn = transform.Find("Image_Right/Button_Buy").GetComponent<Button>();
         subscriptionBtn.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(subscriptionBtn);
+            ComponentExtend.PlayAudio(subscriptionBtn);
             if (GameLogic.isDebug)
                 return;
             // Prices are parsed with InvariantCulture so "6.99" reads the same under comma-decimal
@@ -39,7 +39,7 @@ public class UIGameSubscription : BaseUIPage
         notAdsBtn = transform.Find("Button_OnlyNoAds").GetComponent<Button>();
         notAdsBtn.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(notAdsBtn);
+            ComponentExtend.PlayAudio(notAdsBtn);
             if (GameLogic.isDebug)
                 return;
             PlatformUtil.Instance().OnBuyGoogs("mp_removeads", double.Parse("3.99", CultureInfo.InvariantCulture), 0);
@@ -48,7 +48,7 @@ public class UIGameSubscription : BaseUIPage
         closeBtn = transform.Find("Button_Close").GetComponent<Button>();
         closeBtn.onClick.AddListener(() =>
         {
-            TestExtend.PlayAudio(closeBtn);
+            ComponentExtend.PlayAudio(closeBtn);
             if (!GameLogic.isDebug)
                 return;
             UIManager.Instance.ClosePage<UIGameSubscription>();
@@ -62,17 +62,17 @@ public class UIGameSubscription : BaseUIPage
     protected override void Start()
     {
         base.Start();
-        TestExtend.SetActive(notAdsBtn, true);
-        TestExtend.SetActive(subscriptionBtn, true);
+        ComponentExtend.SetActive(notAdsBtn, true);
+        ComponentExtend.SetActive(subscriptionBtn, true);
         if (Singleton<GamePlayerPrefsManager>.Instance.GetIntData("NotAds") == 1)
         {
-            TestExtend.SetActive(notAdsBtn, false);
+            ComponentExtend.SetActive(notAdsBtn, false);
         }
         // A subscription hides the no-ads button too, even when NotAds is not set.
         if (Singleton<GamePlayerPrefsManager>.Instance.GetIntData("Subscribe") == 1)
         {
             notAdsBtn.gameObject.SetActive(false);
-            TestExtend.SetActive(subscriptionBtn, false);
+            ComponentExtend.SetActive(subscriptionBtn, false);
         }
     }
 }

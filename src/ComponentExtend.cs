@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// 组件扩展方法
 /// </summary>
-public static class TestExtend
+public static class ComponentExtend
 {
     /// <summary>
     /// 播放按钮音效
