@@ -315,7 +315,7 @@ public class GameManager : Singletion<GameManager>
         int minMul = 1;//最低乘数为1
         // The upper bound is curMaxNumber − 3, floored at 5. curMaxNumber 12 gives 1..9, and any
         // value up to 8 gives 1..5.
-        int maxMul = Singletion<GameManager>.instance.curMaxNumber - 3 < 5 ? 5 : Singletion<GameManager>.Instance.curMaxNumber - 3;//最高乘数为(当前最大数值 - 3)，最少为5
+        int maxMul = Singletion<GameManager>.Instance.curMaxNumber - 3 < 5 ? 5 : Singletion<GameManager>.Instance.curMaxNumber - 3;//最高乘数为(当前最大数值 - 3)，最少为5
         return RandomTool.RandomRangeContainMax(minMul, maxMul);
     }
 
@@ -366,7 +366,7 @@ public class GameManager : Singletion<GameManager>
 
         // The checks keep column and line at 4 or below, so at most a 5 × 5 grid is searched. The
         // Contains checks add each controller once.
-        if (_column < 4 && _column < Singletion<GameManager>.instance.mergeItemCtrls.Count - 1 && _line < Singletion<GameManager>.Instance.mergeItemCtrls[_column + 1].Count)
+        if (_column < 4 && _column < Singletion<GameManager>.Instance.mergeItemCtrls.Count - 1 && _line < Singletion<GameManager>.Instance.mergeItemCtrls[_column + 1].Count)
         {
             Debug.Log(_column);
             Debug.Log(_line);
