@@ -110,7 +110,7 @@ public class CardCtrl : BaseCtrl, IUIAnimator {
                 return;
             }
             // Targets numbered 50 or more are refused.
-            if (this.curMerge.mergeItem.Number >= 50) {
+            if (this.curMerge.mergeItem.Number >= GameStaticData.MaxNumber) {
                 this.curMerge = null;
                 return;
             }

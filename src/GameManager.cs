@@ -171,8 +171,8 @@ public class GameManager : Singletion<GameManager>
         // The free reward opens 300 s after launch. The interstitial timestamps start 180 s and
         // 600 s in the past.
         nextFreeDate = System.DateTime.Now.AddSeconds(300);//添加300秒
-        lastInterstitialDate = System.DateTime.Now.AddSeconds(-180);//减去180秒
-        levelUpInterstitialDate = System.DateTime.Now.AddSeconds(-600);//减去600秒
+        lastInterstitialDate = System.DateTime.Now.AddSeconds(-GameStaticData.AgainInterstitialInterval);//减去180秒
+        levelUpInterstitialDate = System.DateTime.Now.AddSeconds(-GameStaticData.LevelUpInterstitialInterval);//减去600秒
     }
 
     #endregion
@@ -282,24 +282,24 @@ public class GameManager : Singletion<GameManager>
         if (numberList.Count == 0 || numberList == null)
         {
             numberList = new List<int>();
-            for (int i = 0; i < 80; i++)
+            for (int i = 0; i < GameStaticData.Proportion01; i++)
             {
-                numberList.Add(1);
+                numberList.Add(GameStaticData.CardNumber01);
             }
 
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < GameStaticData.Proportion02; i++)
             {
-                numberList.Add(-1);
+                numberList.Add(GameStaticData.CardNumber02);
             }
 
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < GameStaticData.Proportion03; i++)
             {
-                numberList.Add(2);
+                numberList.Add(GameStaticData.CardNumber03);
             }
 
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < GameStaticData.Proportion04; i++)
             {
-                numberList.Add(-2);
+                numberList.Add(GameStaticData.CardNumber04);
             }
         }
         int index = RandomTool.RandomRange(0, numberList.Count);

@@ -60,9 +60,9 @@ public class GameSdkManager : Singleton<GameSdkManager>
             string _str = str[2];
             if (_str == TokenReward)//广告里面的，领取钻石
             {
-                GamePlayerPrefsManager.Instance.SaveData(GamePlayerPrefsManager.PlayerToken,(GameData.GameToken + 1));
-                GameManager.Instance.nextFreeDate = DateTime.Now.AddSeconds(10 * 60);
-                UIManager.Instance.ShowPage<UIGameReward>(1);
+                GamePlayerPrefsManager.Instance.SaveData(GamePlayerPrefsManager.PlayerToken,(GameData.GameToken + GameStaticData.FreeReward));
+                GameManager.Instance.nextFreeDate = DateTime.Now.AddSeconds(GameStaticData.FreeInterval);
+                UIManager.Instance.ShowPage<UIGameReward>(GameStaticData.FreeReward);
             }
             else if (_str == ReviveReward)
             {
@@ -99,18 +99,18 @@ public class GameSdkManager : Singleton<GameSdkManager>
         {
             if (str[1] == "gems1")
             {
-                GamePlayerPrefsManager.Instance.SaveData(GamePlayerPrefsManager.PlayerToken,(GameData.GameToken + 80));
-                UIManager.Instance.GetPage<UIGameShop>().SetToken(1, 80);
+                GamePlayerPrefsManager.Instance.SaveData(GamePlayerPrefsManager.PlayerToken,(GameData.GameToken + GameStaticData.ShopItemDiamond01));
+                UIManager.Instance.GetPage<UIGameShop>().SetToken(1, GameStaticData.ShopItemDiamond01);
             }
             else if (str[1] == "gems2")
             {
-                GamePlayerPrefsManager.Instance.SaveData(GamePlayerPrefsManager.PlayerToken,(GameData.GameToken + 200));
-                UIManager.Instance.GetPage<UIGameShop>().SetToken(2, 200);
+                GamePlayerPrefsManager.Instance.SaveData(GamePlayerPrefsManager.PlayerToken,(GameData.GameToken + GameStaticData.ShopItemDiamond02));
+                UIManager.Instance.GetPage<UIGameShop>().SetToken(2, GameStaticData.ShopItemDiamond02);
             }
             else if (str[1] == "gems3")
             {
-                GamePlayerPrefsManager.Instance.SaveData(GamePlayerPrefsManager.PlayerToken,(GameData.GameToken + 400));
-                UIManager.Instance.GetPage<UIGameShop>().SetToken(3, 400);
+                GamePlayerPrefsManager.Instance.SaveData(GamePlayerPrefsManager.PlayerToken,(GameData.GameToken + GameStaticData.ShopItemDiamond03));
+                UIManager.Instance.GetPage<UIGameShop>().SetToken(3, GameStaticData.ShopItemDiamond03);
             }
             else if (str[1] == "mp_removeads")
             {

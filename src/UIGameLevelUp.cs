@@ -35,13 +35,13 @@ public class UIGameLevelUp : BaseUIPage
             TimeReckon tTR = Singletion<TimeReckonManager>.Instance.CreateTimeReckon(gameobject);
             // The popup stays up for 3 s after the Enable animation finishes, then the Disable
             // animation runs and the page closes.
-            tTR.StartTimerForSecond(3f, () => 
+            tTR.StartTimerForSecond(DelayTimes, () => 
             {
                 // 插屏广告
                 if (GameLogic.isDebug ||
-                    (DateTime.Now - Singletion<GameManager>.Instance.levelUpInterstitialDate).TotalSeconds < 10 * 60 ||
+                    (DateTime.Now - Singletion<GameManager>.Instance.levelUpInterstitialDate).TotalSeconds < GameStaticData.LevelUpInterstitialInterval ||
                     Singleton<GamePlayerPrefsManager>.Instance.GetIntData("NotAds") == 1 ||
-                    GameData.Level < 5)
+                    GameData.Level < GameStaticData.InterstitialLevel)
                 {
                     Singleton<GameSdkManager>.Instance.SDKCallBack(string.Format("{0} {1}", "Interstitial", "LevelUp"));
                 }

@@ -40,7 +40,7 @@ public class UIGameMaxBox : BaseUIPage
         {
             TimeReckon tTR = Singletion<TimeReckonManager>.Instance.CreateTimeReckon(gameobject);
             // The popup holds for 3 s after Enable, then Disable runs and the page closes.
-            tTR.StartTimerForSecond(3f, () =>
+            tTR.StartTimerForSecond(DelayTimes, () =>
             {
                 RunAnimation(gameobject, "Disable", () =>
                 {

@@ -33,7 +33,7 @@ public class UIGameNewRecord : BaseUIPage
         {
             TimeReckon tTR = Singletion<TimeReckonManager>.Instance.CreateTimeReckon(gameobject);
             // Holds for 3 s after Enable before the Disable animation starts.
-            tTR.StartTimerForSecond(3f, () => 
+            tTR.StartTimerForSecond(DelayTimes, () => 
             {
                 RunAnimation(gameobject, "Disable", () => 
                 {

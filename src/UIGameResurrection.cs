@@ -41,7 +41,7 @@ public class UIGameResurrection : BaseUIPage
         {
             ComponentExtend.PlayAudio(revive2Btn);
             // Too few gems opens the shop, and no revive happens.
-            if (GameData.GameToken < 15)
+            if (GameData.GameToken < GameStaticData.FirstRevivePrice)
             {
                 UIManager.Instance.ShowPage<UIGameShop>();
             }
@@ -54,7 +54,7 @@ public class UIGameResurrection : BaseUIPage
                 // The balance before the charge goes to SetCurToken, so the counter gets both the
                 // old and the new value.
                 int _lastToken = GameData.GameToken;
-                GameData.GameToken -= 15;
+                GameData.GameToken -= GameStaticData.FirstRevivePrice;
                 // The new balance is saved right away, so the charge stays even if the game stops
                 // before the revive completes.
                 Singleton<GamePlayerPrefsManager>.Instance.SaveData("PlayerToken", GameData.GameToken);
@@ -69,7 +69,7 @@ public class UIGameResurrection : BaseUIPage
             ComponentExtend.PlayAudio(revive3Btn);
             // Later revives cost 25 gems. The balance is checked before anything is taken, so it
             // cannot go below zero.
-            if (GameData.GameToken < 25)
+            if (GameData.GameToken < GameStaticData.SecondRevivePrice)
             {
                 UIManager.Instance.ShowPage<UIGameShop>();
                 return;
@@ -79,7 +79,7 @@ public class UIGameResurrection : BaseUIPage
                 PlatformUtil.Instance().OnTDEvent("使用25钻石复活");
             }
             int _lastToken = GameData.GameToken;
-            GameData.GameToken -= 25;
+            GameData.GameToken -= GameStaticData.SecondRevivePrice;
             Singleton<GamePlayerPrefsManager>.Instance.SaveData("PlayerToken", GameData.GameToken);
             Singletion<GameManager>.Instance.SetCurToken(_lastToken);
             ReviveCallback();
@@ -92,7 +92,7 @@ public class UIGameResurrection : BaseUIPage
             UIManager.Instance.ClosePage<UIGameResurrection>();
 
             //没有插屏广告不拉插屏
-            if (GameLogic.isDebug || ((DateTime.Now - Singletion<GameManager>.Instance.lastInterstitialDate).TotalSeconds < 180) || Singleton<GamePlayerPrefsManager>.Instance.GetIntData("NotAds") == 1)
+            if (GameLogic.isDebug || ((DateTime.Now - Singletion<GameManager>.Instance.lastInterstitialDate).TotalSeconds < GameStaticData.AgainInterstitialInterval) || Singleton<GamePlayerPrefsManager>.Instance.GetIntData("NotAds") == 1)
             {
                 Singleton<GameSdkManager>.Instance.SDKCallBack(string.Format("{0} {1}", "Interstitial", "Result"));
                 return;
@@ -113,7 +113,7 @@ public class UIGameResurrection : BaseUIPage
         refuseBtn.gameObject.SetActive(false);
         // curCountdown goes from 1 to 0 over reviceCountdown seconds, so 6 means a 6-second
         // countdown.
-        reviceCountdown = 6;
+        reviceCountdown = GameStaticData.ReviceTimes;
         curCountdown = 1;
         curTime = 0;
         ComponentExtend.SetActive(revive1Btn, false);
@@ -121,7 +121,7 @@ public class UIGameResurrection : BaseUIPage
         ComponentExtend.SetActive(revive3Btn, false);
         // A ReviveCount of 2 means no revive has been used yet, so the cheaper options are shown.
         // Any other value shows only the 25-gem button.
-        if (Singletion<GameManager>.Instance.ReviveCount == 2)
+        if (Singletion<GameManager>.Instance.ReviveCount == GameStaticData.ReviveCount)
         {
             ComponentExtend.SetActive(revive1Btn, true);
             ComponentExtend.SetActive(revive2Btn, true);
@@ -151,7 +151,7 @@ public class UIGameResurrection : BaseUIPage
         curCountdown = curCountdown - Time.deltaTime / reviceCountdown;
         curTime += Time.deltaTime;
         // The decline button shows 2 seconds after the countdown starts.
-        if (curTime >= 2)
+        if (curTime >= GameStaticData.ReviceCloseTimes)
         {
             ComponentExtend.SetActive(refuseBtn, true);
         }

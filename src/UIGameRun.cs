@@ -8,7 +8,7 @@ using DG.Tweening;
 
 /// <summary>
 /// Main play page. The board is a 5x5 grid held as mergeItemCtrls[column][line], and each column
-/// list runs bottom to top. Only the card at index 0 of cardCtrls is draggable. The 5 loops, the
+/// list runs bottom to top. Only the card at index 0 of cardCtrls is draggable. The board loops, the
 /// &lt;4 and &gt;0 neighbour bounds and the DragCardPosition table all assume that size.
 /// </summary>
 public class UIGameRun : BaseUIPage
@@ -147,7 +147,7 @@ public class UIGameRun : BaseUIPage
                 return;
             // The 180 s gap only controls whether lastInterstitialDate is refreshed. The pause
             // callback to the SDK is sent on every path.
-            if (GameLogic.isDebug || (System.DateTime.Now - Singletion<GameManager>.Instance.lastInterstitialDate).TotalSeconds < 180 || Singleton<GamePlayerPrefsManager>.Instance.GetIntData("NotAds") == 1)
+            if (GameLogic.isDebug || (System.DateTime.Now - Singletion<GameManager>.Instance.lastInterstitialDate).TotalSeconds < GameStaticData.AgainInterstitialInterval || Singleton<GamePlayerPrefsManager>.Instance.GetIntData("NotAds") == 1)
             {
                 Singleton<GameSdkManager>.Instance.SDKCallBack("Interstitial" + " " + "Pause");
             }
@@ -189,7 +189,7 @@ public class UIGameRun : BaseUIPage
             if (Singletion<GameManager>.Instance.FillCount < 0)
                 return;
             // 5 is the most cards the hand holds, which matches the five DragCardPosition slots.
-            if (Singletion<GameManager>.Instance.cardCtrls.Count >= 5)
+            if (Singletion<GameManager>.Instance.cardCtrls.Count >= GameStaticData.CardCount)
             {
                 UIManager.Instance.ShowPage<UIGameTips>("Your number blocks are full\n\n\n\nTap to continue");
                 return;
@@ -215,7 +215,7 @@ public class UIGameRun : BaseUIPage
                 return;
             // The 10-token check comes before the toggle, so even cancelling needs 10 tokens.
             // MergeClick charges the same 10.
-            if (GameData.GameToken < 10)
+            if (GameData.GameToken < GameStaticData.HammerPrice)
             {
                 UIManager.Instance.ShowPage<UIGameShop>();
                 return;
@@ -255,7 +255,7 @@ public class UIGameRun : BaseUIPage
                 return;
             // The rainbow costs 20 tokens, checked here and taken in MergeClick. The overlay
             // handling matches the hammer.
-            if (GameData.GameToken < 20)
+            if (GameData.GameToken < GameStaticData.RainbowPrice)
             {
                 UIManager.Instance.ShowPage<UIGameShop>();
                 return;
@@ -393,11 +393,11 @@ public class UIGameRun : BaseUIPage
             }
         }
         List<int> _numberList = new List<int>();
-        Singletion<GameManager>.Instance.mergeItemCtrls = new List<List<MergeItemCtrl>>(5);
-        for (int i = 0; i < 5; i++)
+        Singletion<GameManager>.Instance.mergeItemCtrls = new List<List<MergeItemCtrl>>(GameStaticData.MergeColumn);
+        for (int i = 0; i < GameStaticData.MergeColumn; i++)
         {
-            Singletion<GameManager>.Instance.mergeItemCtrls.Add(new List<MergeItemCtrl>(5));
-            for (int j = 0; j < 5; j++)
+            Singletion<GameManager>.Instance.mergeItemCtrls.Add(new List<MergeItemCtrl>(GameStaticData.MergeLine));
+            for (int j = 0; j < GameStaticData.MergeLine; j++)
             {
                 _numberList.Clear();
                 _numberList.AddRange(initMergeNumberList);
@@ -430,11 +430,11 @@ public class UIGameRun : BaseUIPage
     private void CreateMergeItemsBaseInfo()
     {
         List<List<int>> _minfo = Singleton<GamePlayerPrefsManager>.Instance.GetMergeNumberInfo();
-        Singletion<GameManager>.Instance.mergeItemCtrls = new List<List<MergeItemCtrl>>(5);
-        for (int i = 0; i < 5; i++)
+        Singletion<GameManager>.Instance.mergeItemCtrls = new List<List<MergeItemCtrl>>(GameStaticData.MergeColumn);
+        for (int i = 0; i < GameStaticData.MergeColumn; i++)
         {
-            Singletion<GameManager>.Instance.mergeItemCtrls.Add(new List<MergeItemCtrl>(5));
-            for (int j = 0; j < 5; j++)
+            Singletion<GameManager>.Instance.mergeItemCtrls.Add(new List<MergeItemCtrl>(GameStaticData.MergeLine));
+            for (int j = 0; j < GameStaticData.MergeLine; j++)
             {
                 MergeItemCtrl _mic = Singletion<GameEntityManager>.Instance.CreateMergeItem(this.MergeFrame, _minfo[i][j], MergeEffectFrame);
                 _mic.SetButtonClick(delegate ()
@@ -460,11 +460,11 @@ public class UIGameRun : BaseUIPage
     private void CreateCourseMergeItems()
     {
         List<List<int>> _minfo = GameStaticData.CourseNumbers;
-        Singletion<GameManager>.Instance.mergeItemCtrls = new List<List<MergeItemCtrl>>(5);
-        for (int i = 0; i < 5; i++)
+        Singletion<GameManager>.Instance.mergeItemCtrls = new List<List<MergeItemCtrl>>(GameStaticData.MergeColumn);
+        for (int i = 0; i < GameStaticData.MergeColumn; i++)
         {
-            Singletion<GameManager>.Instance.mergeItemCtrls.Add(new List<MergeItemCtrl>(5));
-            for (int j = 0; j < 5; j++)
+            Singletion<GameManager>.Instance.mergeItemCtrls.Add(new List<MergeItemCtrl>(GameStaticData.MergeLine));
+            for (int j = 0; j < GameStaticData.MergeLine; j++)
             {
                 MergeItemCtrl _mic = Singletion<GameEntityManager>.Instance.CreateMergeItem(this.MergeFrame, _minfo[i][j], MergeEffectFrame);
                 _mic.SetButtonClick(delegate ()
@@ -483,9 +483,9 @@ public class UIGameRun : BaseUIPage
     private void MergeItemsDrop()
     {
         float _interval = 0;
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < GameStaticData.MergeColumn; i++)
         {
-            for (int j = 0; j < 5; j++)
+            for (int j = 0; j < GameStaticData.MergeLine; j++)
             {
                 MergeItemCtrl _mic = Singletion<GameManager>.Instance.mergeItemCtrls[i][j];
                 float _posY = (-MergeFrame.sizeDelta.y + MergeItemCtrl.size.y) / 2 + MergeItemCtrl.size.y * j;
@@ -529,11 +529,11 @@ public class UIGameRun : BaseUIPage
 
     private void SurplusMergeItemsDrop()
     {
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < GameStaticData.MergeColumn; i++)
         {
             // Only columns that lost tiles are repacked. LineIndex is reset from list order, so
             // line 0 is the bottom.
-            if (Singletion<GameManager>.Instance.mergeItemCtrls[i].Count != 5)
+            if (Singletion<GameManager>.Instance.mergeItemCtrls[i].Count != GameStaticData.MergeLine)
             {
                 for (int j = 0; j < Singletion<GameManager>.Instance.mergeItemCtrls[i].Count; j++)
                 {
@@ -554,13 +554,13 @@ public class UIGameRun : BaseUIPage
         float _interval = 0;
         int _columnIndex = 0;
         List<MergeItemCtrl> _diamondList = new List<MergeItemCtrl>();
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < GameStaticData.MergeColumn; i++)
         {
-            if (Singletion<GameManager>.Instance.mergeItemCtrls[i].Count != 5)
+            if (Singletion<GameManager>.Instance.mergeItemCtrls[i].Count != GameStaticData.MergeLine)
             {
                 _columnIndex++;
                 // _missing is fixed before the loop, because Add grows the column inside it.
-                for (int _missing = 5 - Singletion<GameManager>.Instance.mergeItemCtrls[i].Count, j = 0; j < _missing; j++)
+                for (int _missing = GameStaticData.MergeLine - Singletion<GameManager>.Instance.mergeItemCtrls[i].Count, j = 0; j < _missing; j++)
                 {
                     int _number = Singletion<GameManager>.Instance.GetMergeNumber();
                     int _index = Singletion<GameManager>.Instance.mergeItemCtrls[i].Count;
@@ -596,7 +596,7 @@ public class UIGameRun : BaseUIPage
         {
             int _index = UnityEngine.Random.Range(0, _diamondList.Count);
             _diamondList[_index].SetDiamond(true);
-            Singletion<GameManager>.Instance.diamondNeedStep = RandomTool.RandomRange(25, 35);
+            Singletion<GameManager>.Instance.diamondNeedStep = RandomTool.RandomRange(GameStaticData.DiamondMinStep, GameStaticData.DiamondMaxStep);
             Singletion<GameManager>.Instance.isHaveDiamond = true;
             Singletion<GameManager>.Instance.SaveDiamondMerge();
         }
@@ -630,7 +630,7 @@ public class UIGameRun : BaseUIPage
     //生成卡片
     private void CreateInitCards()
     {
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < GameStaticData.CardCount; i++)
         {
             CreateCard();
         }
@@ -865,7 +865,7 @@ public class UIGameRun : BaseUIPage
 
     private void SupplyCard()
     {
-        if (Singletion<GameManager>.Instance.cardCtrls.Count >= 5)
+        if (Singletion<GameManager>.Instance.cardCtrls.Count >= GameStaticData.CardCount)
             return;
         int _index = Singletion<GameManager>.Instance.cardCtrls.Count;
         int _number = Singletion<GameManager>.Instance.GetCardNumber();
@@ -882,7 +882,7 @@ public class UIGameRun : BaseUIPage
 
     private void CreateCard()
     {
-        if (Singletion<GameManager>.Instance.cardCtrls.Count >= 5)
+        if (Singletion<GameManager>.Instance.cardCtrls.Count >= GameStaticData.CardCount)
             return;
         int _index = Singletion<GameManager>.Instance.cardCtrls.Count;
         int _number = Singletion<GameManager>.Instance.GetCardNumber();
@@ -930,7 +930,7 @@ public class UIGameRun : BaseUIPage
         Singleton<SoundManage>.Instance.PlayMusic(SoundManage.Fill);
         // The number of cards missing is worked out before the loop, since CreateCard grows
         // cardCtrls.
-        int _index = 5 - Singletion<GameManager>.Instance.cardCtrls.Count;
+        int _index = GameStaticData.CardCount - Singletion<GameManager>.Instance.cardCtrls.Count;
         for (int i = 0; i < _index; i++)
         {
             CreateCard();
@@ -955,7 +955,7 @@ public class UIGameRun : BaseUIPage
             int _lastToken = GameData.GameToken;
             // Tokens are taken on use. The old value goes to SetCurToken so the label counts down
             // from it.
-            GameData.GameToken -= 10;
+            GameData.GameToken -= GameStaticData.HammerPrice;
             Singleton<GamePlayerPrefsManager>.Instance.SaveData("PlayerToken", GameData.GameToken);
             Singletion<GameManager>.Instance.SetCurToken(_lastToken);
             Singletion<GameManager>.Instance.isDrag = false;
@@ -994,7 +994,7 @@ public class UIGameRun : BaseUIPage
                 PlatformUtil.Instance().OnTDEvent("使用彩虹道具");
             }
             int _lastToken = GameData.GameToken;
-            GameData.GameToken -= 20;
+            GameData.GameToken -= GameStaticData.RainbowPrice;
             Singleton<GamePlayerPrefsManager>.Instance.SaveData("PlayerToken", GameData.GameToken);
             Singletion<GameManager>.Instance.SetCurToken(_lastToken);
             Singletion<GameManager>.Instance.isDrag = false;
@@ -1043,7 +1043,7 @@ public class UIGameRun : BaseUIPage
     {
         for (int j = 4; j >= 0; j--)
         {
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < GameStaticData.MergeColumn; i++)
             {
                 if (GetMergeItemsBaseTarget(i, j))
                     return true;
@@ -1274,7 +1274,7 @@ public class UIGameRun : BaseUIPage
         {
             // This is read before SupplyCard adds a card. When the hand was already full there is
             // no new hidden card, so there is no star flight and no CardAppear.
-            bool _isFull = Singletion<GameManager>.Instance.cardCtrls.Count >= 5;
+            bool _isFull = Singletion<GameManager>.Instance.cardCtrls.Count >= GameStaticData.CardCount;
             _target.MergeNumber();
             Singletion<GameEntityManager>.Instance.CreateMergeEffect(MergeEffectFrame, _target.Number, _target.transform.position).RunAnimation("Eliminate", null);
             SupplyCard();
@@ -1331,7 +1331,7 @@ public class UIGameRun : BaseUIPage
             // The next diamond spawns only after mergeStep reaches a new random 25..35 threshold.
             // mergeStep is counted outside this page, and the diamond itself is placed in
             // SupplyMergeItem.
-            Singletion<GameManager>.Instance.diamondNeedStep = RandomTool.RandomRange(25, 35);
+            Singletion<GameManager>.Instance.diamondNeedStep = RandomTool.RandomRange(GameStaticData.DiamondMinStep, GameStaticData.DiamondMaxStep);
             Singletion<GameManager>.Instance.SaveDiamondMerge();
         }
     }
@@ -1367,7 +1367,7 @@ public class UIGameRun : BaseUIPage
         // The interstitial timestamp is refreshed only when 180 s have passed since the last one,
         // ads are not turned off, and it is not a debug build. The SDK callback fires in both
         // branches.
-        if (GameLogic.isDebug || (System.DateTime.Now - Singletion<GameManager>.Instance.lastInterstitialDate).TotalSeconds < 180 || Singleton<GamePlayerPrefsManager>.Instance.GetIntData("NotAds") == 1)
+        if (GameLogic.isDebug || (System.DateTime.Now - Singletion<GameManager>.Instance.lastInterstitialDate).TotalSeconds < GameStaticData.AgainInterstitialInterval || Singleton<GamePlayerPrefsManager>.Instance.GetIntData("NotAds") == 1)
         {
             Singleton<GameSdkManager>.Instance.SDKCallBack("Interstitial" + " " + "Result");
         }

@@ -84,7 +84,7 @@ public partial class UIGameTeach : BaseUIPage
 
             // A miss sends the card back to its front slot and replays the finger hint for the
             // current step.
-            cardCtrl.transform.DOLocalMove(DragCardPosition[0], 0.3f);
+            cardCtrl.transform.DOLocalMove(DragCardPosition[0], MergeTimes);
 
             if (stepNumber == 2 || stepNumber == 1)
             {
@@ -109,7 +109,7 @@ public partial class UIGameTeach : BaseUIPage
         Singleton<SoundManage>.Instance.PlayMusic(SoundManage.CardMerge);
 
         // 执行进入后的动画
-        cardCtrl.transform.DOMove(curMerge.transform.position, 0.3f);
+        cardCtrl.transform.DOMove(curMerge.transform.position, MergeTimes);
         cardCtrl.RunAnimation("Merge", () =>
         {
             Singletion<GameEntityManager>.Instance.RecoveryCard(cardCtrl);
