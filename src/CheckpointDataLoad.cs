@@ -39,10 +39,9 @@ public class CheckpointData {
 public class CheckpointDataLoad {
     public static Dictionary<int, CheckpointData> LoadAll() {
         Dictionary<int, CheckpointData> dic = new Dictionary<int, CheckpointData>();
-        string file = string.Empty;
 
         // If the asset is missing, textAsset is null and reading .text throws.
-        TextAsset textAsset = Resources.Load(file + "Data/CheckpointData") as TextAsset;
+        TextAsset textAsset = Resources.Load("Data/CheckpointData") as TextAsset;
 
         JsonData jsonDatas = JsonMapper.ToObject(textAsset.text);
         int row = jsonDatas.Count;

@@ -11,9 +11,7 @@ public class ColorTool {
         int b = Mathf.RoundToInt(color.b * 255.0f);
         int a = Mathf.RoundToInt(color.a * 255.0f);
 
-        string hex = string.Format("{0:X2}{1:X2}{2:X2}{3:X2}", r, g, b, a);
-
-        return hex;
+        return string.Format("{0:X2}{1:X2}{2:X2}{3:X2}", r, g, b, a);
     }
 
     public static Color HexToColor(string hex) {
@@ -24,12 +22,7 @@ public class ColorTool {
         byte bb = byte.Parse(hex.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
         byte ba = byte.Parse(hex.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
 
-        float br1 = br / 255f;
-        float bg1 = bg / 255f;
-        float bb1 = bb / 255f;
-        float ba1 = ba / 255f;
-
-        return new Color(br1, bg1, bb1, ba1);
+        return new Color(br / 255f, bg / 255f, bb / 255f, ba / 255f);
     }
 
     /// <summary>

@@ -18,9 +18,8 @@ public class CreateZombieData {
 public class CreateZombieDataLoad {
     public static Dictionary<int, CreateZombieData> LoadAll() {
         Dictionary<int, CreateZombieData> dic = new Dictionary<int, CreateZombieData>();
-        string file = string.Empty;
 
-        TextAsset textAsset = Resources.Load(file + "Data/CreateZombieData") as TextAsset;
+        TextAsset textAsset = Resources.Load("Data/CreateZombieData") as TextAsset;
 
         JsonData jsonDatas = JsonMapper.ToObject(textAsset.text);
         int row = jsonDatas.Count;

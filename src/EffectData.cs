@@ -23,7 +23,6 @@ public class EffectDataLoad
     public static Dictionary<int, EffectData> LoadAll()
     {
         Dictionary<int, EffectData> _dataList = new Dictionary<int, EffectData>();
-        string fileName = string.Empty;
         TextAsset jsonInfos = Resources.Load("Data/EffectData") as TextAsset;
         JsonData infosList = JsonMapper.ToObject(jsonInfos.text);
 

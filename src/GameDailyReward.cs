@@ -20,8 +20,6 @@ public class GameDailyRewardLoad
     public static Dictionary<int, GameDailyReward> LoadAll() // 加载所有
     {
         Dictionary<int, GameDailyReward> _dataList = new Dictionary<int, GameDailyReward>();
-        string fileName = string.Empty;
-		
         TextAsset jsonInfos = Resources.Load("Data/GameDailyReward") as TextAsset;
 		
         JsonData infosList = JsonMapper.ToObject(jsonInfos.text);

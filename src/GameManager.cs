@@ -343,7 +343,7 @@ public class GameManager : Singletion<GameManager>
             GetNextMergeBaseTarget(_targetNumber, _column - 1, _line);
         }
 
-        return detectionMergeList.Count >= 1 ? true : false;
+        return detectionMergeList.Count >= 1;
     }
 
     /// <summary>

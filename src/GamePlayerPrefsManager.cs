@@ -101,9 +101,7 @@ public class GamePlayerPrefsManager : Singleton<GamePlayerPrefsManager>
 
     void SaveData()
     {
-        string data = string.Empty;
-        data = jsonData.ToJson();
-        PlayerPrefs.SetString(SaveDataKey, data);
+        PlayerPrefs.SetString(SaveDataKey, jsonData.ToJson());
     }
 
     bool Detection(string _key)

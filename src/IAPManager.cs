@@ -14,7 +14,7 @@ public class IAPManager : Singleton<IAPManager>
         {
             if (data.GoodsId == _goodsId)
                 // Prices are whole cents; rounding drops what the float adds past them.
-                PlatformUtil.Instance().OnBuyGoogs(_goodsId, Math.Round((double)data.ProductPrice, 2), data.ProductType);
+                PlatformUtil.Instance().OnBuyGoogs(_goodsId, Math.Round(data.ProductPrice, 2), data.ProductType);
         }
     }
 

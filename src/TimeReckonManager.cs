@@ -47,12 +47,11 @@ public class TimeReckonManager : Singletion<TimeReckonManager>
             i++;
         }
 
-        string newName = name;
-        GameObject reckonObj = new GameObject(newName);
+        GameObject reckonObj = new GameObject(name);
         TimeReckon result =  reckonObj.AddComponent<TimeReckon>();
         result.target = _target;
-        result.ReckonName = newName;
-        reckonDic.Add(newName, result);
+        result.ReckonName = name;
+        reckonDic.Add(name, result);
         return result;
     }
 

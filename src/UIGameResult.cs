@@ -113,8 +113,7 @@ public class UIGameResult : BaseUIPage
                 {
                     if (curStarScore <= operationScores[i] && Singletion<GameManager>.Instance.curScore > operationScores[i])
                     {
-                        int score = operationScores[i];
-                        Singleton<GamePlayerPrefsManager>.Instance.SaveData("FirstStar", score);
+                        Singleton<GamePlayerPrefsManager>.Instance.SaveData("FirstStar", operationScores[i]);
                     }
                 }
             }

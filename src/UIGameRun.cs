@@ -420,7 +420,7 @@ public class UIGameRun : BaseUIPage
                 _mic.LineIndex = j;
                 // Tiles are placed in local coordinates from MergeFrameLeftTop. MergeItemsDrop
                 // then moves them down to their real line height.
-                _mic.transform.localPosition = (Vector3)(MergeFrameLeftTop + new Vector2(MergeItemCtrl.size.x * i, MergeItemCtrl.size.y * j));
+                _mic.transform.localPosition = MergeFrameLeftTop + new Vector2(MergeItemCtrl.size.x * i, MergeItemCtrl.size.y * j);
                 Singletion<GameManager>.Instance.mergeItemCtrls[i].Add(_mic);
             }
         }
@@ -443,7 +443,7 @@ public class UIGameRun : BaseUIPage
                 });
                 _mic.ColumnIndex = i;
                 _mic.LineIndex = j;
-                _mic.transform.localPosition = (Vector3)(MergeFrameLeftTop + new Vector2(MergeItemCtrl.size.x * i, MergeItemCtrl.size.y * j));
+                _mic.transform.localPosition = MergeFrameLeftTop + new Vector2(MergeItemCtrl.size.x * i, MergeItemCtrl.size.y * j);
                 Singletion<GameManager>.Instance.mergeItemCtrls[i].Add(_mic);
             }
         }
@@ -473,7 +473,7 @@ public class UIGameRun : BaseUIPage
                 });
                 _mic.ColumnIndex = i;
                 _mic.LineIndex = j;
-                _mic.transform.localPosition = (Vector3)(MergeFrameLeftTop + new Vector2(MergeItemCtrl.size.x * i, MergeItemCtrl.size.y * j));
+                _mic.transform.localPosition = MergeFrameLeftTop + new Vector2(MergeItemCtrl.size.x * i, MergeItemCtrl.size.y * j);
                 Singletion<GameManager>.Instance.mergeItemCtrls[i].Add(_mic);
             }
         }
@@ -574,7 +574,7 @@ public class UIGameRun : BaseUIPage
                     // New tiles start above the board at row j from the top, then fall to _index.
                     // _columnIndex counts only the columns that are refilled, so the stagger has
                     // no gaps.
-                    _mic.transform.localPosition = (Vector3)(MergeFrameLeftTop + new Vector2(MergeItemCtrl.size.x * i, MergeItemCtrl.size.y * j));
+                    _mic.transform.localPosition = MergeFrameLeftTop + new Vector2(MergeItemCtrl.size.x * i, MergeItemCtrl.size.y * j);
                     Singletion<GameManager>.Instance.mergeItemCtrls[i].Add(_mic);
                     _diamondList.Add(_mic);
                     float _posY = (-MergeFrame.sizeDelta.y + MergeItemCtrl.size.y) / 2 + MergeItemCtrl.size.y * _index;
@@ -646,7 +646,7 @@ public class UIGameRun : BaseUIPage
             int _number = _cellist[i];
             CardCtrl _cc = Singletion<GameEntityManager>.Instance.CreateCard(CardFrame, _number);
             // The saved hand has at most five cards, the number of DragCardPosition slots.
-            _cc.transform.localPosition = (Vector3)DragCardPosition[_index];
+            _cc.transform.localPosition = DragCardPosition[_index];
             Singletion<GameManager>.Instance.cardCtrls.Add(_cc);
             // Only the front card is enlarged and given the drag handler. SurplusCardReplace and
             // CardAppear hand the role on when the front card is used.
@@ -698,7 +698,7 @@ public class UIGameRun : BaseUIPage
             int _index = Singletion<GameManager>.Instance.cardCtrls.Count;
             int _number = _clist[i];
             CardCtrl _cc = Singletion<GameEntityManager>.Instance.CreateCard(CardFrame, _number);
-            _cc.transform.localPosition = (Vector3)DragCardPosition[_index];
+            _cc.transform.localPosition = DragCardPosition[_index];
             Singletion<GameManager>.Instance.cardCtrls.Add(_cc);
             if (_index == 0)
             {
@@ -758,7 +758,7 @@ public class UIGameRun : BaseUIPage
             // later cards keep their slots.
             if (_cc.gameobject.activeSelf == false)
                 return;
-            _cc.transform.DOLocalMove((Vector3)DragCardPosition[i], CardMoveTimes);
+            _cc.transform.DOLocalMove(DragCardPosition[i], CardMoveTimes);
             if (i == 0)
             {
                 _cc.transform.DOScale(new Vector3(2, 2, 1), CardMoveTimes);
@@ -823,7 +823,7 @@ public class UIGameRun : BaseUIPage
             _cc.gameobject.SetActive(true);
             _cc.RunAnimation("Appear", delegate ()
             {
-                _cc.transform.DOLocalMove((Vector3)DragCardPosition[_index], CardMoveTimes);
+                _cc.transform.DOLocalMove(DragCardPosition[_index], CardMoveTimes);
                 if (_index == 0)
                 {
                     _cc.transform.DOScale(new Vector3(2, 2, 1), CardMoveTimes);
@@ -867,12 +867,11 @@ public class UIGameRun : BaseUIPage
     {
         if (Singletion<GameManager>.Instance.cardCtrls.Count >= GameStaticData.CardCount)
             return;
-        int _index = Singletion<GameManager>.Instance.cardCtrls.Count;
         int _number = Singletion<GameManager>.Instance.GetCardNumber();
         CardCtrl _cc = Singletion<GameEntityManager>.Instance.CreateCard(CardFrame, _number);
         // The new card is made in the last slot and hidden after AppearInit. CardAppear shows it
         // later, when the merge star lands.
-        _cc.transform.localPosition = (Vector3)DragCardPosition[DragCardPosition.Count - 1];
+        _cc.transform.localPosition = DragCardPosition[DragCardPosition.Count - 1];
         Singletion<GameManager>.Instance.cardCtrls.Add(_cc);
         _cc.RunAnimation("AppearInit", delegate ()
         {
@@ -887,7 +886,7 @@ public class UIGameRun : BaseUIPage
         int _index = Singletion<GameManager>.Instance.cardCtrls.Count;
         int _number = Singletion<GameManager>.Instance.GetCardNumber();
         CardCtrl _cc = Singletion<GameEntityManager>.Instance.CreateCard(CardFrame, _number);
-        _cc.transform.localPosition = (Vector3)DragCardPosition[_index];
+        _cc.transform.localPosition = DragCardPosition[_index];
         Singletion<GameManager>.Instance.cardCtrls.Add(_cc);
         if (_index == 0)
         {
@@ -1249,7 +1248,7 @@ public class UIGameRun : BaseUIPage
         Singletion<GameEntityManager>.Instance.CreateScore(MergeEffectFrame, _fScore, _target.transform.position);
         Singletion<GameManager>.Instance.SetCurScore(Singletion<GameManager>.Instance.curScore + _aScore);
         GameData.Exp += _aScore;
-        SetUpdataLevel((float)GameData.Exp / (float)GameStaticDataManager.GetLevelDataBaseIndex(GameData.Level).Exp);
+        SetUpdataLevel((float)GameData.Exp / GameStaticDataManager.GetLevelDataBaseIndex(GameData.Level).Exp);
         Singleton<GamePlayerPrefsManager>.Instance.SaveData("PlayerExp", GameData.Exp);
         // Level up happens only when a next level row exists. At the last level, Exp keeps growing
         // and the bar stays clamped to 1 by SetUpdataLevel.
@@ -1431,8 +1430,7 @@ public class UIGameRun : BaseUIPage
             Singletion<GameManager>.Instance.curToken = GameData.GameToken;
             Singletion<GameManager>.Instance.isUpdateToken = false;
         }
-        float _curToken = Singletion<GameManager>.Instance.curToken;
-        tokenText.text = Mathf.FloorToInt(_curToken).ToString();
+        tokenText.text = Mathf.FloorToInt(Singletion<GameManager>.Instance.curToken).ToString();
     }
 
     private void UpdateScore()
@@ -1448,8 +1446,7 @@ public class UIGameRun : BaseUIPage
         {
             Singletion<GameManager>.Instance.isUpdateScore = false;
         }
-        float _curScore = Singletion<GameManager>.Instance.updateScore;
-        curScoreText.text = Mathf.FloorToInt(_curScore).ToString();
+        curScoreText.text = Mathf.FloorToInt(Singletion<GameManager>.Instance.updateScore).ToString();
     }
 
     private void SetUpdataLevel(float _targetValue)
@@ -1492,6 +1489,6 @@ public class UIGameRun : BaseUIPage
     {
         curLevelText.text = GameData.Level.ToString();
         nextLevelText.text = (GameData.Level + 1).ToString();
-        levelBar.fillAmount = (float)GameData.Exp / (float)GameStaticDataManager.GetLevelDataBaseIndex(GameData.Level).Exp;
+        levelBar.fillAmount = (float)GameData.Exp / GameStaticDataManager.GetLevelDataBaseIndex(GameData.Level).Exp;
     }
 }

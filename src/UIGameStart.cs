@@ -267,8 +267,7 @@ public class UIGameStart : BaseUIPage
                 Singletion<GameManager>.Instance.curToken = GameData.GameToken;
                 Singletion<GameManager>.Instance.isUpdateToken = false;
             }
-            float t = Singletion<GameManager>.Instance.curToken;
-            tokenText.text = Mathf.FloorToInt(t).ToString();
+            tokenText.text = Mathf.FloorToInt(Singletion<GameManager>.Instance.curToken).ToString();
         }
     }
 

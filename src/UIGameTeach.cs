@@ -295,7 +295,7 @@ public partial class UIGameTeach : BaseUIPage
             MergeItemCtrl mic = mergeItemCtrls[i];
             // Target Y is the bottom row: negative half the frame plus half an item, mirroring the
             // top offset in MergeFrameLeftTop.
-            float posY = (-MergeFrame.sizeDelta.y + MergeItemCtrl.size.y) / 2f + MergeItemCtrl.size.y * 0;
+            float posY = (-MergeFrame.sizeDelta.y + MergeItemCtrl.size.y) / 2f;
             float times = MergeDropColumnInterval * i;
             // Columns are visited in ascending order, so the last delay assigned is also the
             // largest.
@@ -377,11 +377,11 @@ public partial class UIGameTeach : BaseUIPage
                 MergeItemCtrl mic = Singletion<GameEntityManager>.Instance.CreateMergeItem(MergeFrame, _number, MergeEffectFrame);
                 mic.ColumnIndex = i;
                 mic.LineIndex = 0;
-                mic.transform.localPosition = MergeFrameLeftTop + new Vector2(MergeItemCtrl.size.x * i, MergeItemCtrl.size.y * 0);
+                mic.transform.localPosition = MergeFrameLeftTop + new Vector2(MergeItemCtrl.size.x * i, 0);
                 mergeItemCtrls.Add(i, mic);
                 dropList.Add(mic);
 
-                float posY = (-MergeFrame.sizeDelta.y + MergeItemCtrl.size.y) / 2f + MergeItemCtrl.size.y * 0;
+                float posY = (-MergeFrame.sizeDelta.y + MergeItemCtrl.size.y) / 2f;
                 // drop counts only the new items, so staggering starts at zero whatever column is
                 // refilled first.
                 float times = MergeDropColumnInterval * drop;

@@ -164,8 +164,6 @@ public partial class UIGameTeach : BaseUIPage
         MergeItemCtrl mergeItem = mergeItemCtrls[_column];
         detectionMergeList.Add(mergeItem);
 
-        int number = mergeItem.Number;
-
         // Searches each side of the target only when there is a neighbour on that side.
         if (_column < mergeItemCtrls.Count - 1)
         {
