@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The game's jobs, played as the Player plays them: touches on the screen.</summary>
+/// <summary>The game, played as the Player plays it: touches on the screen.</summary>
 public class GameTests
 {
     [Fact]

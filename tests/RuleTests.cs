@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules, branches and error paths the jobs rest on.</summary>
+/// <summary>The rules, branches and error paths the game rests on.</summary>
 public class RuleTests
 {
     static string Score { get { return Play.Text(Play.Run + "Anchors_Up/Text_Score"); } }
