@@ -104,7 +104,8 @@ public class GameStaticData
     public const int AdButtonShowScore = 1000;
 
     /// <summary>
-    /// Inclusive lower and upper bounds for diamondNeedStep, set on every run entry.
+    /// Bounds for diamondNeedStep, drawn by RandomTool.RandomRange (upper bound excluded) on every
+    /// run entry and after each diamond.
     /// </summary>
     public const int DiamondMinStep = 25;
     public const int DiamondMaxStep = 35;

@@ -929,8 +929,8 @@ public class UIGameRun : BaseUIPage
         Singleton<SoundManage>.Instance.PlayMusic(SoundManage.Fill);
         // The number of cards missing is worked out before the loop, since CreateCard grows
         // cardCtrls.
-        int _index = GameStaticData.CardCount - Singletion<GameManager>.Instance.cardCtrls.Count;
-        for (int i = 0; i < _index; i++)
+        int _missing = GameStaticData.CardCount - Singletion<GameManager>.Instance.cardCtrls.Count;
+        for (int i = 0; i < _missing; i++)
         {
             CreateCard();
         }
